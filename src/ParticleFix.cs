@@ -1,0 +1,16 @@
+using UnityEngine;
+
+public class ParticleFix : MonoBehaviour
+{
+	public ParticleFix()
+	{
+	}
+
+	private void Start()
+	{
+	}
+
+	private void Update()
+	{
+	}
+}

@@ -1,0 +1,396 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+public static class PetStats
+{
+	public static int pet
+	{
+		get
+		{
+			return PetStats.m_pet;
+		}
+		set
+		{
+			if (PetStats.PetAvailable(value))
+			{
+				PetStats.m_pet = value;
+				SPlayerPrefs.SetInt("pet", value);
+			}
+		}
+	}
+
+	private static int GetPetCount()
+	{
+		int num = 0;
+		int[] array = PetStats.petState;
+		for (int i = 0; i < array.Length; i++)
+		{
+			if (array[i] > 0)
+			{
+				num++;
+			}
+		}
+		return num;
+	}
+
+	public static int[] GetAvailablePets()
+	{
+		int[] array = new int[PetStats.GetPetCount()];
+		int num = 0;
+		for (int i = 0; i < 8; i++)
+		{
+			int num2 = PetStats.petState[i];
+			if (num2 != 0)
+			{
+				array[num] = i;
+				num++;
+			}
+		}
+		return array;
+	}
+
+	public static int[] GetPinataPets()
+	{
+		List<int> list = new List<int>();
+		for (int i = 0; i < 8; i++)
+		{
+			if (i != 6)
+			{
+				list.Add(i);
+			}
+		}
+		return list.ToArray();
+	}
+
+	public static int[] GetBlockedPets()
+	{
+		int[] array = new int[8 - PetStats.GetPetCount()];
+		int num = 0;
+		for (int i = 0; i < 8; i++)
+		{
+			int num2 = PetStats.petState[i];
+			if (num2 == 0)
+			{
+				array[num] = i;
+				num++;
+			}
+		}
+		return array;
+	}
+
+	public static void OpenEgg(int _index)
+	{
+		int num = PetStats.GetAvailablePets().Length;
+		PetStats.petState[_index] = 1;
+		SPlayerPrefs.SetInt("pet" + _index.ToString(), 1);
+		PetStats.CheckNotification();
+		if (num == 0)
+		{
+			PetStats.pet = _index;
+		}
+	}
+
+	public static int GetPetTime(int _index)
+	{
+		return PetStats.petState[_index];
+	}
+
+	public static void Collect(int _index)
+	{
+		int num = PetStats.NowSeconds();
+		if (PetStats.PetAvailable(_index) && num - PetStats.GetPetTime(_index) >= PetStats.GetRewardTime(_index))
+		{
+			int num2 = PetStats.NowSeconds();
+			SPlayerPrefs.SetInt("pet" + _index.ToString(), num2);
+			PetStats.petState[_index] = num2;
+			PetStats.GiveReward(_index);
+		}
+		PetStats.CheckNotification();
+	}
+
+	public static int GetCollectableCount()
+	{
+		int num = 0;
+		for (int i = 0; i < 8; i++)
+		{
+			if (PetStats.CollectAvailable(i))
+			{
+				num++;
+			}
+		}
+		return num;
+	}
+
+	private static void GiveReward(int _index)
+	{
+		PetStats.Reward reward = PetStats.GetReward(_index);
+		if (reward.feathers > 0)
+		{
+			Stats.AddFeathers(reward.feathers);
+			Audio.instance.Play(Audio.Clips.Rune, 1f, 0f);
+		}
+		if (reward.souls > 0)
+		{
+			Stats.AddSouls(reward.souls);
+			Audio.instance.Play(Audio.Clips.Soul1, 1f, 0f);
+		}
+		if (reward.piñatas > 0)
+		{
+			Stats.AddPinata(reward.piñatas);
+			Audio.instance.Play(Audio.Clips.Rune, 1f, 0f);
+		}
+	}
+
+	public static PetStats.Reward GetReward(int _pet)
+	{
+		switch (_pet)
+		{
+		case 0:
+			return new PetStats.Reward
+			{
+				souls = 250,
+				time = 8f
+			};
+		case 1:
+			return new PetStats.Reward
+			{
+				souls = 300,
+				time = 8f
+			};
+		case 2:
+			return new PetStats.Reward
+			{
+				souls = 350,
+				time = 8f
+			};
+		case 3:
+			return new PetStats.Reward
+			{
+				souls = 500,
+				time = 12f
+			};
+		case 4:
+			return new PetStats.Reward
+			{
+				feathers = 1,
+				time = 12f
+			};
+		case 5:
+			return new PetStats.Reward
+			{
+				souls = 2500,
+				time = 24f
+			};
+		case 6:
+			return new PetStats.Reward
+			{
+				feathers = 3,
+				time = 24f
+			};
+		case 7:
+			return new PetStats.Reward
+			{
+				feathers = 3,
+				time = 24f
+			};
+		default:
+			return default(PetStats.Reward);
+		}
+	}
+
+	public static int GetRewardTime(int _index)
+	{
+		return Mathf.FloorToInt(PetStats.GetReward(_index).time * 60f * 60f);
+	}
+
+	public static bool PetAvailable(int _index)
+	{
+		return _index == -1 || PetStats.petState[_index] > 0;
+	}
+
+	public static int NowSeconds()
+	{
+		return PetStats.GetSeconds(System.DateTime.Now);
+	}
+
+	private static int GetSeconds(System.DateTime date)
+	{
+		System.DateTime d = new System.DateTime(0x7B2, 1, 1, 0, 0, 0, 0);
+		return (int)(date.ToUniversalTime() - d).TotalSeconds;
+	}
+
+	public static string GetName(int _index)
+	{
+		int num = 0;
+		switch (_index)
+		{
+		case 0:
+			num = 43;
+			break;
+		case 1:
+			num = 44;
+			break;
+		case 2:
+			num = 45;
+			break;
+		case 3:
+			num = 46;
+			break;
+		case 4:
+			num = 47;
+			break;
+		case 5:
+			num = 48;
+			break;
+		case 6:
+			num = 49;
+			break;
+		case 7:
+			num = 278;
+			break;
+		}
+		return Localization.GetText(num, false);
+	}
+
+	public static bool CollectAvailable(int _index)
+	{
+		bool result = false;
+		if (PetStats.PetAvailable(_index))
+		{
+			int petTime = PetStats.GetPetTime(_index);
+			int num = PetStats.NowSeconds();
+			if (num - petTime >= PetStats.GetRewardTime(_index))
+			{
+				result = true;
+			}
+		}
+		return result;
+	}
+
+	public static void SaveColors()
+	{
+		for (int i = 0; i < 8; i++)
+		{
+			SPlayerPrefs.SetInt("petC" + i.ToString(), PetStats.petColor[i]);
+		}
+	}
+
+	public static void Initialize()
+	{
+		PetStats.petState = new int[8];
+		PetStats.petColor = new int[8];
+		for (int i = 0; i < 8; i++)
+		{
+			int @int = SPlayerPrefs.GetInt("pet" + i.ToString(), 0);
+			PetStats.petState[i] = @int;
+			int int2 = SPlayerPrefs.GetInt("petC" + i.ToString(), 0);
+			PetStats.petColor[i] = int2;
+		}
+		PetStats.m_pet = SPlayerPrefs.GetInt("pet", -1);
+		PetStats.currentNotifId = SPlayerPrefs.GetInt("currentPetNotif", -1);
+		PetStats.currentNotifTime = SPlayerPrefs.GetInt("currentPetNotifT", -1);
+		if (!PetStats.PetAvailable(PetStats.m_pet))
+		{
+			PetStats.m_pet = -1;
+		}
+		PetStats.CheckNotification();
+	}
+
+	public static int GetNext()
+	{
+		int result = -1;
+		int num = int.MaxValue;
+		int num2 = PetStats.NowSeconds();
+		foreach (int num3 in PetStats.GetAvailablePets())
+		{
+			if (num2 - PetStats.GetPetTime(num3) < PetStats.GetRewardTime(num3))
+			{
+				int num4 = PetStats.GetRewardTime(num3) - (PetStats.NowSeconds() - PetStats.GetPetTime(num3));
+				if (num4 > 0 && num > num4)
+				{
+					result = num3;
+					num = num4;
+				}
+			}
+		}
+		return result;
+	}
+
+	public static void CheckNotification()
+	{
+		int next = PetStats.GetNext();
+		if (next >= 0 && PetStats.currentNotifTime < PetStats.NowSeconds())
+		{
+			PetStats.MakeNotification(next);
+		}
+	}
+
+	public static int GetPetNumberMission()
+	{
+		int[] availablePets = PetStats.GetAvailablePets();
+		int num = availablePets.Length;
+		if (PetStats.PetAvailable(6))
+		{
+			num--;
+		}
+		return num;
+	}
+
+	private static int MakeNotification(int _index)
+	{
+		int num = _index;
+		int rewardTime = PetStats.GetRewardTime(_index);
+		int num2 = rewardTime - (PetStats.NowSeconds() - PetStats.GetPetTime(_index));
+		AndroidNotificationBuilder notif = new AndroidNotificationBuilder(num, Localization.GetText(268, false), Localization.GetText(269, false), num2);
+		notif.SetIconName("heart");
+		notif.SetLargeIcon("heart");
+		notif.SetSilentNotification();
+		SA_Singleton<AndroidNotificationManager>.instance.ScheduleLocalNotification(notif);
+		PetStats.currentNotifId = num;
+		PetStats.currentNotifTime = num2 + PetStats.NowSeconds();
+		SPlayerPrefs.SetInt("currentPetNotif", num);
+		SPlayerPrefs.SetInt("currentPetNotifT", PetStats.currentNotifTime);
+		return num;
+	}
+
+	public const int maxColors = 10;
+
+	public const int petNum = 8;
+
+	private static int m_pet = -1;
+
+	private static int[] petState;
+
+	public static int[] petColor;
+
+	private const int nameOffset = 43;
+
+	private static int currentNotifId;
+
+	private static int currentNotifTime;
+
+	public enum PetEnum
+	{
+		None = -1,
+		Bedtime,
+		SquidPig,
+		Goat,
+		Robot,
+		Dragon,
+		Whale,
+		Icecream,
+		Bear
+	}
+
+	public struct Reward
+	{
+		public int souls;
+
+		public int feathers;
+
+		public int piñatas;
+
+		public float time;
+	}
+}

@@ -1,0 +1,61 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class VideoLabel : MonoBehaviour
+{
+
+    bool ready = false;
+    float lastTime = 0;
+    public void SeeVideo()
+    {
+        lastTime = Time.timeSinceLevelLoad + 7;
+        ready = false;
+        Publi.VerVideo();
+    }
+
+    // Use this for initialization
+    public void Start()
+    {
+        Refresh();
+    }
+
+    // Update is called once per frame
+    public void Update()
+    {
+        if (!ready && Publi.videoDisponible)
+        {
+            ready = true;
+            Refresh();
+        }
+
+        if (Time.timeSinceLevelLoad - lastTime > 5)
+        {
+            Refresh();
+        }
+    }
+
+    public void Refresh()
+    {
+        lastTime = Time.timeSinceLevelLoad;
+
+        string desc = Localization.GetText(218, Publi.runeVideos > 1);
+
+        desc = desc.Replace("{0}", Publi.runeVideos.ToString());
+
+        if (!Publi.videoDisponible) desc = Localization.GetText(216);
+
+        if (Publi.runeVideos <= 0)
+        {
+            desc = Localization.GetText(217);
+        }
+
+        bool b = (Publi.runeVideos > 0 && Publi.videoDisponible);
+
+        transform.Find("temp").gameObject.SetActive(b);
+        transform.Find("description").GetComponent<RectTransform>().offsetMax = new Vector2(b ? 100f : 220f, transform.Find("description").GetComponent<RectTransform>().offsetMax.y);
+
+        transform.Find("description").GetComponent<Text>().text = desc;
+
+        transform.Find("check").gameObject.SetActive(Publi.runeVideos == 0);
+    }
+}
