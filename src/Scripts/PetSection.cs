@@ -74,7 +74,7 @@ public class PetSection : Section
 		Vector3 pos = Meemocean.instance.meemos[index].gameObject.transform.position;
 		if(!Options.smooth)
 		{
-			PoolMaster.instance.Spawn("Entities", PetStats.GetReward(index).feathers > 0 ? "runes_party" : "stars_party", pos, Quaternion.Euler(-90, 0, 0));
+			PoolMaster.Spawn("Entities", PetStats.GetReward(index).feathers > 0 ? "runes_party" : "stars_party", pos, Quaternion.Euler(-90, 0, 0));
 		}
 		PetStats.Collect(index);
 		PetStats.CheckNotification();

@@ -127,7 +127,7 @@ public class SocialSins : MonoBehaviour {
     /// </summary>
     public void TryFacebook()
     {
-        preFacebook = Stats.doneTwitter;
+        preFacebook = Stats.doneFacebook;
         Stats.GiveFacebook ();
 
         StartCoroutine(OpenFacebookPage ());

@@ -83,7 +83,7 @@ public class Thunder : MonoBehaviour {
 			float angle = Random.Range(0f, 2f * Mathf.PI);
 			Vector3 pos = new Vector3(Mathf.Cos(angle), Mathf.Sin(angle), 0f) * 7f;
 			Vector3 origin = transform.position;
-			var bolt = Instantiate(thunderSummon[Home.character], pos, Quaternion.LookRotation(pos - origin)) as GameObject;
+			var bolt = Instantiate(thunderSummon[(int)Home.character], pos, Quaternion.LookRotation(pos - origin)) as GameObject;
 			ParticleSystem ps = bolt.GetComponent<ParticleSystem>();
 			ps.startSize = Vector3.Distance(pos, origin) / 4f;
 		}
@@ -118,7 +118,7 @@ public class Thunder : MonoBehaviour {
 	}
 
 	void DoWave() {
-		mat.SetFloat ("_HueShift", hsvalues[Home.character]);
+		mat.SetFloat ("_HueShift", hsvalues[(int)Home.character]);
 		float minDistance = 4f;
 
 		Vector3 lastPos = transform.position;
@@ -152,7 +152,7 @@ public class Thunder : MonoBehaviour {
 	}
 
 	public void DoSummonWave(Vector3 _origin) {
-		mat.SetFloat ("_HueShift", hsvalues[Home.character]);
+		mat.SetFloat ("_HueShift", hsvalues[(int)Home.character]);
 		List<GameObject> tmpList = new List<GameObject>();
 		float minDistance = 4f;
 		Vector3 lastPos = _origin;
@@ -165,7 +165,7 @@ public class Thunder : MonoBehaviour {
 
 		foreach (GameObject go in tmpList) {
 			if (go.transform.position.y > -5f) {
-				var bolt = Instantiate(thunderSummon[Home.character], go.transform.position, Quaternion.LookRotation(go.transform.position - lastPos)) as GameObject;
+				var bolt = Instantiate(thunderSummon[(int)Home.character], go.transform.position, Quaternion.LookRotation(go.transform.position - lastPos)) as GameObject;
 				ParticleSystem ps = bolt.GetComponent<ParticleSystem>();
 				ps.startSize = Vector3.Distance(go.transform.position, lastPos) / 4f;
 				go.SendMessage("ThunderStruck", true);
@@ -175,7 +175,7 @@ public class Thunder : MonoBehaviour {
 		for (int i = 0; i < 3; i ++) {
 			float angle = 2f * (i + 1) * Mathf.PI / 8f;
 			Vector3 pos = new Vector3(Mathf.Cos(angle), Mathf.Sin(angle), 0f) * 7f;
-			var bolt = Instantiate(thunderSummon[Home.character], pos, Quaternion.LookRotation(pos - lastPos)) as GameObject;
+			var bolt = Instantiate(thunderSummon[(int)Home.character], pos, Quaternion.LookRotation(pos - lastPos)) as GameObject;
 			ParticleSystem ps = bolt.GetComponent<ParticleSystem>();
 			ps.startSize = Vector3.Distance(pos, lastPos) / 4f;
 		}

@@ -150,6 +150,7 @@ public class LevelSystem : MonoBehaviour {
                 MissionManagement.MEvent(Session.Events.SurvivedGreenFire, 1);
             }
 
+			CheckCartilito();
 			if(games > 0)
 			{
 				if(!recordSpawned && metros + barDist >= record && metros < record)

@@ -40,7 +40,7 @@ public static class Localization {
 		}
 	}
 
-	public static string GetText(int _id, bool _plural=false){
+	public static string GetText(int _id, bool add=false){
 		if(_id==0){ Debug.LogError ("!!!");return "ERR"; }
 		if(texts==null){
 			Initialize();
@@ -48,12 +48,12 @@ public static class Localization {
 		string r = "NOT FOUND";
 		if (texts.Length > _id - 1) {
 			r = texts [_id - 1];
-			r = FilterPlural (r, _plural);
+			r = FilterPlural (r, add);
 		}
 		return r;
 	}
 
-	public static string GetCapitalized(int _id, int _size, bool _special){
+	public static string GetCapitalized(int _id, int _size, bool _special = false){
 		List<char> capiMinus = new List<char> ();
 		List<char> excludeMinus = new List<char> ();
 		capiMinus.AddRange (new char[]{'A','B','C','D','F','G','H','I','J','K','L','M','N','O','P','Q','R','S','T','U','V','X','Y','Z','Ñ','Ç','¡','!','É'});

@@ -405,7 +405,7 @@ public class Control : MonoBehaviour
         limit = Mathf.Abs(ray.GetPoint(dist).x);
     }
 
-    public void Transition(GameObject _portal)
+    public void Transition(GameObject _portal = null)
     {
         if (!dead)
         {
@@ -969,6 +969,7 @@ public class Control : MonoBehaviour
                         if (StoreGeneral.instance.tutorial.resetBoosts)
                         {
                             BoostsStats.SetBonuses();
+                            StoreGeneral.instance.tutorial.resetBoosts = false;
                         }
                         ClearScene();
                         LevelSystem.instance.Portal();

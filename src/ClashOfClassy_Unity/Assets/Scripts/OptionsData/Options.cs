@@ -15,6 +15,7 @@ public static class Options {
 		smooth = PlayerPrefs.GetInt("smooth", 0) == 0 ? false : true;
 		language = PlayerPrefs.GetInt("language", -1);
 		sensitivity = PlayerPrefs.GetFloat("sensitivity", 0.5f);
+		Control.scheme = (Control.Scheme) PlayerPrefs.GetInt("scheme", (int) Control.scheme);
 	}
 	public static void Save(){
 		PlayerPrefs.SetInt ("music", music ? 1 : 0);

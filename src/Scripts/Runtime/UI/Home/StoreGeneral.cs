@@ -94,6 +94,7 @@ public class StoreGeneral : MonoBehaviour {
             
             home.Show();
             devMessage.Show();
+            daily.Show();
         }
         else
         {
@@ -250,6 +251,7 @@ public class StoreGeneral : MonoBehaviour {
         Audio.instance.StopLoop(Audio.Clips.InGame);
         currentSection.Hide();
         results.Show();
+        rateMe.Show();
     }
 
     public void GoMenu()

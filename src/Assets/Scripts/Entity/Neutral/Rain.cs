@@ -1,0 +1,4 @@
+public static class Rain
+{
+	public static float speed = 10f;
+}
