@@ -73,7 +73,14 @@ public static class Scene
 		return go;
 	}
 
-	static GameObject Fx(string name) { return Prefab(name, null, typeof(ParticleSystem), typeof(DestroyAfter)); }
+	static GameObject Fx(string name)
+	{
+		GameObject go = Prefab(name, null, typeof(ParticleSystem), typeof(DestroyAfter));
+		ParticleSystem ps = go.GetComponent<ParticleSystem>();
+		ps.loop = false;
+		ps.duration = ps.startLifetime = 1f;
+		return go;
+	}
 
 	public static void Load()
 	{
@@ -148,7 +155,10 @@ public static class Scene
 		Add<Background>("Background", null).backgrounds = Sprites(2);
 		Make("Ads", null, typeof(BannerUnity), typeof(BannerChartboost));
 		Make("SocialSins", null, typeof(SocialSins));
+		Make("GeneralStart", null, typeof(GeneralStart));
 		Make("Flow", null, typeof(Flow));
+		Make("EventSystem", null);
+		Make("DebugMenu", null, typeof(DebugMenu));
 		LevelSystem ls = Add<LevelSystem>("LevelSystem", null);
 		ls.bar = pooled.Find(g => g.name == "recordbar");
 		ls.barColors = Colors(4);
@@ -262,7 +272,7 @@ public static class Scene
 		sg.options = opt;
 		opt.onColor = Color.white;
 		opt.offColor = Color.grey;
-		Localized(opt, "title music/title sound/title privacy/title softmode/title languages_title back_button/text", 59);
+		Localized(opt, "title music/title sound/title privacy/title softmode/title languages_title back_button/text", 56);
 		Texts(opt, "mode_button/text");
 
 		PinataSection pns = sg.pinata = Sec<PinataSection>("pinata");
@@ -294,14 +304,18 @@ public static class Scene
 		sg.store = Sec<StoreSection>("store");
 		StoreList list = Add<StoreList>("list", Make("scroll", sg.store.transform).transform);
 		list.elements = new List<RectTransform>();
-		foreach (string n in new[] { "supporter", "thanks", "facebook", "twitter", "noads", "doublesouls", "runes", "video" })
+		foreach (string n in new[] { "runes", "supporter", "facebook", "twitter", "noads", "doublesouls", "video" })
 		{
 			GameObject row = Make(n, list.transform);
 			list.elements.Add((RectTransform)row.transform);
-			Texts(row.transform, "name description left temp/text");
+			Texts(row.transform, "description");
 		}
-		var pl = new[] { ("supporter", Purchases.Products.Supporter), ("noads", Purchases.Products.NoAds), ("doublesouls", Purchases.Products.DoubleSouls), ("runes", Purchases.Products.Runes) };
-		foreach (var p in pl) list.transform.Find(p.Item1).gameObject.AddComponent<ProductLabel>().product = p.Item2;
+		foreach (Purchases.Products p in Enum.GetValues(typeof(Purchases.Products)))
+		{
+			Transform row = list.transform.Find(p.ToString().ToLower());
+			row.gameObject.AddComponent<ProductLabel>().product = p;
+			Texts(row, "name left temp/text");
+		}
 		list.transform.Find("facebook").gameObject.AddComponent<SocialLabel>().net = SocialLabel.SocialNet.Facebook;
 		list.transform.Find("twitter").gameObject.AddComponent<SocialLabel>().net = SocialLabel.SocialNet.Twitter;
 		list.transform.Find("video").gameObject.AddComponent<VideoLabel>();
@@ -340,7 +354,7 @@ public static class Scene
 		LanguagePopup lp = sg.languagepopup = Sec<LanguagePopup>("languagepopup");
 		lp.onColor = Color.white;
 		lp.offColor = Color.grey;
-		Localized(lp, "title description continue_button/text", 56);
+		Localized(lp, "title description continue_button/text", 63);
 		sg.fpswarning = Sec<FpsWarning>("fpswarning");
 		sg.devMessage = Sec<DevMessage>("devMessage");
 		sg.sureClose = Sec<SureClose>("sureClose");
@@ -353,7 +367,7 @@ public static class Scene
 		for (int i = 0; i < 5; i++) sg.tutorial.transform.Find("mes/" + i).gameObject.SetActive(false);
 
 		pm.pools = new[] { new PoolMaster.Pool { name = "Entities", prefabs = pooled.ToArray() } };
-		foreach (string n in new[] { "Camera", "Audio", "PoolMaster", "Background", "Ads", "SocialSins", "Flow", "LevelSystem", "Player", "Doppleganger", "fire", "gfire", "shield", "Control", "UI" })
-			roots.Find(g => g.name == n).SetActive(true);
+		foreach (GameObject g in roots.ToArray())
+			g.SetActive(!new[] { holder.gameObject, home.runa, pcam, pincam, jp.gameObject }.Contains(g));
 	}
 }

@@ -15,21 +15,15 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public float volume = 1, pitch = 1, panStereo;
-        public bool loop, mute;
+        public bool loop;
         bool playing, paused;
-        float pos, mark, oneShotEnd = -1;
+        float pos, mark;
         static float Now => Time.realtimeSinceStartup;
-        float Raw => paused ? pos : pos + (Now - mark) * pitch;
-        public float time
-        {
-            get { if (!playing || clip == null || clip.length <= 0) return 0; return loop ? Raw % clip.length : Mathf.Min(Raw, clip.length); }
-            set { pos = value; mark = Now; }
-        }
-        public bool isPlaying => !paused && (playing && (loop || clip != null && Raw < clip.length) || Now < oneShotEnd);
+        float Position => paused ? pos : pos + (Now - mark) * pitch;
+        public bool isPlaying => playing && !paused && (loop || clip != null && Position < clip.length);
         public void Play() { playing = true; paused = false; pos = 0; mark = Now; }
-        public void PlayOneShot(AudioClip oneShot, float volumeScale = 1) { oneShotEnd = Mathf.Max(oneShotEnd, Now + oneShot.length / pitch); }
-        public void Stop() { playing = paused = false; pos = 0; oneShotEnd = -1; }
-        public void Pause() { if (paused) return; pos = Raw; paused = true; }
+        public void Stop() { playing = paused = false; }
+        public void Pause() { if (paused) return; pos = Position; paused = true; }
         public void UnPause() { if (!paused) return; paused = false; mark = Now; }
     }
 }

@@ -1,7 +1,6 @@
 // Stand-in for the Unity engine: GameObject (components, activation, tags, Find, SendMessage).
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 
 namespace UnityEngine
 {
@@ -11,7 +10,6 @@ namespace UnityEngine
         internal bool activeSelfValue = true, placeholder;
         readonly Transform tr;
         public string tag { get; set; } = "Untagged";
-        public int layer { get; set; }
 
         public GameObject() : this("New Game Object") { }
 
@@ -61,7 +59,7 @@ namespace UnityEngine
 
         public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
 
-        public Component GetComponent(Type type)
+        internal Component GetComponent(Type type)
         {
             foreach (Component c in All())
                 if (type.IsInstanceOfType(c)) return c;
@@ -86,7 +84,7 @@ namespace UnityEngine
                 if (c is MonoBehaviour && PlayerLoop.Find(c.GetType(), methodName, value != null) != null)
                 {
                     received = true;
-                    PlayerLoop.Call(c, methodName, value != null ? new[] { value } : null, false);
+                    PlayerLoop.Call(c, methodName, value != null ? new[] { value } : null);
                 }
             if (!received)
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");

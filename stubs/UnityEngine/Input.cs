@@ -52,7 +52,6 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public float orthographicSize { get; set; } = 3.5f / 0.5625f;
-        public float nearClipPlane { get; set; } = 0.3f;
         public Rect rect { get; set; } = new Rect(0, 0, 1, 1);
 
         public static Camera main
@@ -82,7 +81,7 @@ namespace UnityEngine
             float x = ((position.x - Screen.width * rect.x) / w * 2 - 1) * orthographicSize * aspect;
             float y = ((position.y - Screen.height * rect.y) / h * 2 - 1) * orthographicSize;
             Quaternion r = transform.rotation;
-            return new Ray(transform.position + r * new Vector3(x, y, nearClipPlane), r * Vector3.forward);
+            return new Ray(transform.position + r * new Vector3(x, y, 0.3f), r * Vector3.forward);
         }
     }
 

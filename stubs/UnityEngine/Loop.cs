@@ -20,7 +20,7 @@ namespace UnityEngine
 
     public static class PlayerLoop
     {
-        internal class Timer { public MonoBehaviour target; public string method; public float due, rate; }
+        internal class Timer { public MonoBehaviour target; public string method; public float due; }
 
         internal static List<GameObject> objects = new List<GameObject>();
         internal static List<Timer> invokes = new List<Timer>();
@@ -56,12 +56,7 @@ namespace UnityEngine
             RunStarts();
             Each("Update");
             foreach (Timer t in invokes.ToArray())
-            {
-                if (t.target.destroyed) invokes.Remove(t);
-                if (t.target.destroyed || Time.timeSinceLevelLoad < t.due || !invokes.Contains(t)) continue;
-                if (t.rate > 0) t.due += t.rate; else invokes.Remove(t);
-                Call(t.target, t.method, null, false);
-            }
+                if (Time.timeSinceLevelLoad >= t.due && invokes.Remove(t)) Call(t.target, t.method, null);
             Resume(false);
             Each("LateUpdate");
             Each("OnGUI");
@@ -71,7 +66,7 @@ namespace UnityEngine
             {
                 Object o = doomed[0];
                 doomed.RemoveAt(0);
-                DestroyNow(o, true);
+                DestroyNow(o);
             }
             Input.EndFrame();
         }
@@ -116,7 +111,7 @@ namespace UnityEngine
         public static void ApplicationPause(bool paused)
         {
             foreach (MonoBehaviour b in Behaviours())
-                if (b.awoken && b.go.activeInHierarchy) Call(b, "OnApplicationPause", new object[] { paused }, false);
+                if (b.awoken && b.go.activeInHierarchy) Call(b, "OnApplicationPause", new object[] { paused });
         }
 
         static List<MonoBehaviour> Behaviours()
@@ -134,7 +129,7 @@ namespace UnityEngine
                 if (b.live && !b.started)
                 {
                     b.started = true;
-                    object r = Call(b, "Start", null, false);
+                    object r = Call(b, "Start", null);
                     if (r is IEnumerator) StartCoroutine(b, (IEnumerator)r);
                 }
         }
@@ -142,13 +137,13 @@ namespace UnityEngine
         static void Each(string message)
         {
             foreach (MonoBehaviour b in Behaviours())
-                if (b.live && b.started && Find(b.GetType(), message, false) != null) Call(b, message, null, false);
+                if (b.live && b.started) Call(b, message, null);
         }
 
-        internal static void Send(GameObject go, string message, params object[] args)
+        internal static void Send(GameObject go, string message)
         {
             foreach (Component c in go.components.ToArray())
-                if (c is MonoBehaviour && ((MonoBehaviour)c).live) Call(c, message, args.Length > 0 ? args : null, false);
+                if (c is MonoBehaviour && ((MonoBehaviour)c).live) Call(c, message, null);
         }
 
         internal static MethodInfo Find(Type type, string name, bool withArg)
@@ -162,14 +157,10 @@ namespace UnityEngine
             return methods[(type, name, withArg)] = m;
         }
 
-        internal static object Call(Component c, string name, object[] args, bool required)
+        internal static object Call(Component c, string name, object[] args)
         {
             MethodInfo m = Find(c.GetType(), name, args != null);
-            if (m == null)
-            {
-                if (required) Debug.LogError("Method " + name + " not found on " + c.GetType().Name);
-                return null;
-            }
+            if (m == null) return null;
             try { return m.Invoke(c, m.GetParameters().Length == 0 ? null : args); }
             catch (TargetInvocationException e) { Report(c, name, e.InnerException); }
             return null;
@@ -197,26 +188,26 @@ namespace UnityEngine
             if (!b.awoken && b.go.activeInHierarchy)
             {
                 b.awoken = true;
-                Call(b, "Awake", null, false);
+                Call(b, "Awake", null);
                 if (b.destroyed) return;
             }
             bool run = b.awoken && b.enabled && b.go.activeInHierarchy;
             if (run && !b.live)
             {
                 b.live = true;
-                Call(b, "OnEnable", null, false);
+                Call(b, "OnEnable", null);
             }
             else if (!run && b.live)
             {
                 b.live = false;
-                if (!b.go.activeInHierarchy) coroutines.ForEach(r => { if (r.owner == b) r.stopped = true; });
-                Call(b, "OnDisable", null, false);
+                if (!b.go.activeInHierarchy) coroutines.ForEach(r => { if (ReferenceEquals(r.owner, b)) r.stopped = true; });
+                Call(b, "OnDisable", null);
             }
         }
 
-        internal static void AddInvoke(MonoBehaviour b, string method, float time, float rate)
+        internal static void AddInvoke(MonoBehaviour b, string method, float time)
         {
-            invokes.Add(new Timer { target = b, method = method, due = Time.timeSinceLevelLoad + time, rate = rate });
+            invokes.Add(new Timer { target = b, method = method, due = Time.timeSinceLevelLoad + time });
         }
 
         internal static Coroutine StartCoroutine(MonoBehaviour b, IEnumerator routine)
@@ -262,7 +253,7 @@ namespace UnityEngine
             if ((object)o != null && !doomed.Contains(o)) doomed.Add(o);
         }
 
-        internal static void DestroyNow(Object o, bool messages)
+        internal static void DestroyNow(Object o)
         {
             if (o.destroyed) return;
             var go = o as GameObject;
@@ -270,9 +261,9 @@ namespace UnityEngine
             if (go is not null) Collect(go, list);
             else if (o is MonoBehaviour) list.Add((MonoBehaviour)o);
             foreach (MonoBehaviour b in list)
-                if (messages && b.live) { b.live = false; Call(b, "OnDisable", null, false); }
+                if (b.live) { b.live = false; Call(b, "OnDisable", null); }
             foreach (MonoBehaviour b in list)
-                if (messages && b.awoken && !b.destroyed) Call(b, "OnDestroy", null, false);
+                if (b.awoken && !b.destroyed) Call(b, "OnDestroy", null);
             if (go is not null) Kill(go);
             else if (o is Component && !(o is Transform))
             {

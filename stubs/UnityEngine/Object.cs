@@ -15,8 +15,6 @@ namespace UnityEngine
 
         internal virtual bool IsNull { get { return destroyed; } }
 
-        public int GetInstanceID() { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this); }
-
         public override string ToString() { return name + " (" + GetType().Name + ")"; }
 
         static bool Dead(Object o) { return (object)o == null || o.IsNull; }
@@ -60,7 +58,6 @@ namespace UnityEngine
             var go = new GameObject(src.name, false);
             map[src] = go;
             go.tag = src.tag;
-            go.layer = src.layer;
             go.activeSelfValue = src.activeSelf;
             map[src.transform] = go.transform;
             CopyFields(src.transform, go.transform);

@@ -44,26 +44,25 @@ namespace UnityEngine
             foreach (GameObject go in targets)
                 foreach (Component c in go.components.ToArray())
                     if (c is MonoBehaviour && ((MonoBehaviour)c).awoken && go.activeInHierarchy)
-                        PlayerLoop.Call(c, message, new object[] { other }, false);
+                        PlayerLoop.Call(c, message, new object[] { other });
         }
 
         static bool Overlap(Collider2D a, Collider2D b)
         {
-            if (a is CircleCollider2D && b is CircleCollider2D)
-            {
-                float r = a.Radius() + b.Radius();
-                return (a.Center() - b.Center()).magnitude <= r;
-            }
             if (b is CircleCollider2D) { Collider2D t = a; a = b; b = t; }
-            Vector2 bc = b.Center(), half = b.HalfSize();
+            Vector2 ac = a.Center(), bc = b.Center();
+            float dx = ac.x - bc.x, dy = ac.y - bc.y;
+            if (b is CircleCollider2D)
+                return dx * dx + dy * dy <= (a.Radius() + b.Radius()) * (a.Radius() + b.Radius());
+            Vector2 bh = b.HalfSize();
             if (a is CircleCollider2D)
             {
-                Vector2 c = a.Center();
-                Vector2 near = new Vector2(Mathf.Clamp(c.x, bc.x - half.x, bc.x + half.x), Mathf.Clamp(c.y, bc.y - half.y, bc.y + half.y));
-                return (c - near).magnitude <= a.Radius();
+                dx -= Math.Clamp(dx, -bh.x, bh.x);
+                dy -= Math.Clamp(dy, -bh.y, bh.y);
+                return dx * dx + dy * dy <= a.Radius() * a.Radius();
             }
-            Vector2 ac = a.Center(), ah = a.HalfSize();
-            return Math.Abs(ac.x - bc.x) <= ah.x + half.x && Math.Abs(ac.y - bc.y) <= ah.y + half.y;
+            Vector2 ah = a.HalfSize();
+            return Math.Abs(dx) <= ah.x + bh.x && Math.Abs(dy) <= ah.y + bh.y;
         }
     }
 
@@ -123,7 +122,6 @@ namespace UnityEngine
         public float angularVelocity { get; set; }
         public bool isKinematic { get; set; }
         public float gravityScale { get; set; } = 1;
-        public float mass { get; set; } = 1;
         Vector2 force;
         Vector2? target;
 
@@ -142,7 +140,7 @@ namespace UnityEngine
                 target = null;
             }
             if (isKinematic) { force = Vector2.zero; return; }
-            velocity += (Physics2D.gravity * gravityScale + force / mass) * dt;
+            velocity += (Physics2D.gravity * gravityScale + force) * dt;
             force = Vector2.zero;
             transform.position += (Vector3)(velocity * dt);
             transform.Rotate(0, 0, angularVelocity * dt);

@@ -31,7 +31,7 @@ namespace UnityEngine
         }
 
         public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-        public Vector3 lossyScale { get { return parentTr is null ? localScale : Vector3.Scale(parentTr.lossyScale, localScale); } }
+        internal Vector3 lossyScale { get { return parentTr is null ? localScale : Vector3.Scale(parentTr.lossyScale, localScale); } }
         public Vector3 up { get { return rotation * Vector3.up; } }
         public int childCount { get { return children.Count; } }
 
@@ -109,9 +109,7 @@ namespace UnityEngine
     {
         public Vector2 anchorMin { get; set; } = new Vector2(0.5f, 0.5f);
         public Vector2 anchorMax { get; set; } = new Vector2(0.5f, 0.5f);
-        public Vector2 pivot { get; set; } = new Vector2(0.5f, 0.5f);
-        public Vector2 anchoredPosition { get; set; }
-        public Vector2 sizeDelta { get; set; } = new Vector2(100, 100);
+        internal Vector2 pivot = new Vector2(0.5f, 0.5f), anchoredPosition, sizeDelta = new Vector2(100, 100);
 
         public Vector3 anchoredPosition3D
         {

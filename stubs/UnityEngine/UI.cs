@@ -68,7 +68,6 @@ namespace UnityEngine.UI
         public Color effectColor = new Color(0, 0, 0, 0.5f);
         public Vector2 effectDistance = new Vector2(1, -1);
         public bool useGraphicAlpha = true;
-        protected Shadow() { }
         public override void ModifyVertices(List<UIVertex> verts)
         {
             if (IsActive()) ApplyShadow(verts, effectColor, 0, verts.Count, effectDistance.x, effectDistance.y);

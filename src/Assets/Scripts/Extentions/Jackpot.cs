@@ -166,7 +166,7 @@ public class Jackpot : MonoBehaviour
         }
         else
         {
-            if (Mathf.Abs(this.force) < 1f)
+            if (Mathf.Abs(this.force) < Mathf.Max(1f, Time.deltaTime * 60f))
             {
                 this.force = 0f;
                 if (this.spinning)
