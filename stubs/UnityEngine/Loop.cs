@@ -183,6 +183,7 @@ namespace UnityEngine
 
         internal static void Sync(Component c)
         {
+            if (c is ParticleSystem ps && !ps.destroyed) ps.Sync();
             var b = c as MonoBehaviour;
             if (b is null || b.destroyed) return;
             if (!b.awoken && b.go.activeInHierarchy)
