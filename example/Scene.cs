@@ -211,6 +211,12 @@ public static class Scene
 		sg.audioSc = audio;
 		sg.previousSection = new List<Section>();
 		Make("fade", ui, typeof(Image), typeof(CanvasGroup));
+		foreach (string f in new[] { "home", "meemo", "stats", "results" })
+		{
+			Path(ui, "fotoframe_" + f + "/b1").transform.position = new Vector3(-3.5f, 4, 0);
+			Path(ui, "fotoframe_" + f + "/b2").transform.position = new Vector3(3.5f, -4, 0);
+			ui.Find("fotoframe_" + f).gameObject.SetActive(false);
+		}
 		sg.hud = Add<HUD>("hud", ui);
 		Texts(sg.hud, "metros souls points combo bonus message boosts/0 boosts/1 boosts/2");
 		sg.general = Sec<GeneralSection>("general");

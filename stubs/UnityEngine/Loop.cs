@@ -85,6 +85,7 @@ namespace UnityEngine
             Time.timeScale = 1;
             Time.realtimeSinceStartup = Time.timeSinceLevelLoad = Time.unscaledDeltaTime = Time.smoothDeltaTime = Time.scaledDelta = 0;
             Application.targetFrameRate = -1;
+            Application.quitRequested = false;
             Input.Reset();
             Resources.registered.Clear();
             Physics2D.contacts.Clear();
