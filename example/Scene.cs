@@ -119,6 +119,7 @@ public static class Scene
 		}
 		Set(pooled.Find(g => g.name == "gargoyle"), "type", Enemy.EnemyType.Gargoyle);
 		GameObject portal = Prefab("portal", "Portal", typeof(Portal));
+		portal.GetComponent<CircleCollider2D>().radius = 3.5f;
 		foreach (string n in new[] { "player", "satan", "fire", "fire2" }) Make(n, portal.transform, typeof(SpriteRenderer));
 		Set(Prefab("recordbar", "Bar", typeof(RecordBar)), "destroy", barFx);
 		MiniCombo mc = Prefab("minicombo", null, typeof(MiniCombo)).GetComponent<MiniCombo>();
