@@ -66,6 +66,7 @@ public static class Program
 
 	static void Press(string[] a)
 	{
+		if (Obj(a[1]).GetComponents<Button>().Any(b => !b.interactable)) throw new Exception("the button is not interactable");
 		for (Transform t = Obj(a[1]).transform; t != null; t = t.parent)
 			foreach (MonoBehaviour c in t.GetComponents<MonoBehaviour>())
 			{
@@ -88,6 +89,7 @@ public static class Program
 	{
 		if (!t.gameObject.activeSelf) return;
 		foreach (Text x in t.GetComponents<Text>()) if (x.enabled) Console.WriteLine(path + ": " + x.text);
+		foreach (AudioSource x in t.GetComponents<AudioSource>()) if (x.loop && x.isPlaying) Console.WriteLine("playing " + x.clip.name);
 		foreach (Section s in t.GetComponents<Section>()) Console.WriteLine("section " + path + " (" + s.GetType().Name + ")");
 		for (int i = 0; i < t.childCount; i++) Walk(t.GetChild(i), path + "/" + t.GetChild(i).name);
 	}

@@ -53,6 +53,11 @@ public static class Scene
 			if (c.GetType().GetField(field) != null) { c.GetType().GetField(field).SetValue(c, v); return; }
 	}
 
+	static void Languages(Component c)
+	{
+		for (int i = 0; i < 8; i++) { Texts(c, "l" + i + "/title"); Texts(c, "l" + i + "/check", typeof(Image)); }
+	}
+
 	static Sprite[] Sprites(int n)
 	{
 		return Enumerable.Range(0, n).Select(i => new Sprite()).ToArray();
@@ -141,9 +146,12 @@ public static class Scene
 		SkillButton skill = Add<SkillButton>("skill", holder);
 		skill.textColors = Colors(3);
 		Texts(skill, "name description description_locked buy/text");
+		Texts(skill, "buy/rune buy/star", typeof(Image));
+		Texts(skill, "confirm", typeof(RectTransform));
 		PowerupLabel plabel = Add<PowerupLabel>("powerup", holder);
 		plabel.textColors = Colors(4);
 		Texts(plabel, "name description");
+		Texts(plabel, "use check", typeof(RectTransform));
 		MissionLabel mlabel = Add<MissionLabel>("mission", holder);
 		Texts(mlabel, "name description");
 
@@ -189,7 +197,9 @@ public static class Scene
 		control.player = player;
 		control.hit = hit; control.poof = poof; control.pick = pick;
 		control.fire = Make("fire", null, typeof(SpriteRenderer));
+		control.fire.transform.position = new Vector3(0, -9.14f, 0);
 		control.gfire = Make("gfire", null, typeof(SpriteRenderer));
+		control.gfire.transform.position = new Vector3(0, -9.59f, 0);
 		control.shieldObject = Make("shield", null, typeof(SpriteRenderer));
 		control.wingPositions = new float[9];
 		control.wingPositionsH = Enumerable.Repeat(.5f, 9).ToArray();
@@ -220,11 +230,13 @@ public static class Scene
 		}
 		sg.hud = Add<HUD>("hud", ui);
 		Texts(sg.hud, "metros souls points combo bonus message boosts/0 boosts/1 boosts/2");
+		Texts(sg.hud, "pause_button speedup fever bar/fill", typeof(Image));
 		sg.general = Sec<GeneralSection>("general");
 		Texts(sg.general, "total_soul/body/text total_feather/body/text");
 
 		Home home = sg.home = Sec<Home>("home");
 		Texts(home, "mes/title mes/text buy_button/text");
+		Texts(home, "play_button confirm_button pic_button", typeof(RectTransform));
 		home.textColors = Colors(9);
 		home.petObject = pet;
 		home.runa = Make("runa", null);
@@ -238,16 +250,25 @@ public static class Scene
 		menu.avatars = Sprites(9);
 		Texts(menu, "characterName");
 		foreach (Section.SectionType t in Enum.GetValues(typeof(Section.SectionType)))
-			Add<MenuButton>(t.ToString().ToLower() + "_button", menu.transform).section = t;
+		{
+			MenuButton mb = Add<MenuButton>(t.ToString().ToLower() + "_button", menu.transform);
+			mb.section = t;
+			Texts(mb, "notification", typeof(Image));
+			Texts(mb, "notification/text");
+		}
 
 		Results res = sg.results = Sec<Results>("results");
 		res.tips = Sprites(8);
 		Texts(res, "c/c/stats/souls c/c/stats/distance c/c/stats/score c/c/stats/combo c/c/stats/score_title c/c/missions/text_level tip");
 		for (int i = 1; i <= 3; i++) Texts(res, "c/c/missions/mission" + i, typeof(MissionLabel));
+		for (int i = 1; i <= 3; i++) Texts(res, "c/c/missions/mission" + i + "/name c/c/missions/mission" + i + "/description");
+		Texts(res, "c/c/stats/new_record c/c/stats/shine", typeof(Image));
+		Texts(res, "c/c/stats/play_button share_button back_button upgrades_button new_button", typeof(RectTransform));
 
 		PowerupsSection pws = sg.powerups = Sec<PowerupsSection>("powerups");
 		pws.icons = Sprites(4);
 		pws.avatars = Sprites(4);
+		Texts(pws, "buy1_button confirm1_button buy2_button confirm2_button", typeof(RectTransform));
 		Path(pws.transform, "powerups/container").AddComponent<PowerupList>().label = plabel.gameObject;
 
 		sg.upgrades = Sec<UpgradeSection>("upgrades");
@@ -257,10 +278,13 @@ public static class Scene
 
 		sg.challenges = Sec<MissionsSection>("challenges");
 		Texts(sg.challenges, "text_level");
-		Add<MissionList>("list", Make("scroll", sg.challenges.transform).transform).label = mlabel.gameObject;
+		MissionList ml = Add<MissionList>("list", Make("scroll", sg.challenges.transform).transform);
+		ml.label = mlabel.gameObject;
+		Texts(ml, "current complete", typeof(RectTransform));
 
 		PetSection ps = sg.meemos = Sec<PetSection>("meemos");
-		Texts(ps, "info/title info/message info/name info/description info/temp/text");
+		Texts(ps, "info/title info/message info/name info/description info/temp/text info/total_soul/text info/total_feather/text");
+		Texts(ps, "info/collect open_button", typeof(RectTransform));
 		GameObject pcam = ps.camera = Make("PetCamera", null, typeof(Camera));
 		pcam.transform.position = new Vector3(0, 0, -10);
 		Meemocean ocean = pcam.AddComponent<Meemocean>();
@@ -281,9 +305,13 @@ public static class Scene
 		opt.offColor = Color.grey;
 		Localized(opt, "title music/title sound/title privacy/title softmode/title languages_title back_button/text", 56);
 		Texts(opt, "mode_button/text");
+		Texts(opt, "music/check sound/check softmode/check", typeof(Image));
+		Languages(opt);
 
 		PinataSection pns = sg.pinata = Sec<PinataSection>("pinata");
 		Texts(pns, "total_soul/text total_feather/text open_button/notification/text");
+		Texts(pns, "open_button collect_button", typeof(Button));
+		Texts(pns, "buy_button confirm_button doubler", typeof(RectTransform));
 		GameObject pincam = pns.pinata = Make("PinataCamera", null, typeof(Camera));
 		pincam.transform.position = new Vector3(0, 0, -10);
 		Transform ph = Make("scene", pincam.transform).transform;
@@ -304,6 +332,8 @@ public static class Scene
 		pin.faces = Sprites(2);
 		pin.meemoProps = Sprites(3);
 
+		sg.ranking = Sec<Section>("ranking");
+		Make("leaderboard_button", sg.ranking.transform);
 		sg.social = Sec<SocialSection>("social");
 		sg.stats = Sec<Statistics>("stats");
 		Texts(sg.stats, "single/vl1 single/vl2 single/vl3 single/vl4 single/vl5 lifetime/vl1 lifetime/vl2 lifetime/vl3 lifetime/vl4 lifetime/vl5");
@@ -326,6 +356,7 @@ public static class Scene
 		list.transform.Find("facebook").gameObject.AddComponent<SocialLabel>().net = SocialLabel.SocialNet.Facebook;
 		list.transform.Find("twitter").gameObject.AddComponent<SocialLabel>().net = SocialLabel.SocialNet.Twitter;
 		list.transform.Find("video").gameObject.AddComponent<VideoLabel>();
+		foreach (string n in new[] { "facebook", "twitter", "video" }) Path(list.transform.Find(n), "temp");
 
 		SavemeMenu saveme = sg.saveme = Sec<SavemeMenu>("saveme");
 		Texts(saveme, "total_feather/text saveme1/price saveme2/price saveme_free/text2");
@@ -349,6 +380,7 @@ public static class Scene
 		Pause pause = sg.pause = Sec<Pause>("pause");
 		Texts(pause, "pause");
 		for (int i = 0; i < 3; i++) Texts(pause, "missionsC/missions/mission" + i, typeof(MissionLabel));
+		for (int i = 0; i < 3; i++) Texts(pause, "missionsC/missions/mission" + i + "/name missionsC/missions/mission" + i + "/description");
 		sg.getpet = Sec<GetPetPopup>("getpet");
 		sg.getpet.pet = pet;
 		Texts(sg.getpet, "description");
@@ -362,6 +394,7 @@ public static class Scene
 		lp.onColor = Color.white;
 		lp.offColor = Color.grey;
 		Localized(lp, "title description continue_button/text", 63);
+		Languages(lp);
 		sg.fpswarning = Sec<FpsWarning>("fpswarning");
 		sg.devMessage = Sec<DevMessage>("devMessage");
 		sg.sureClose = Sec<SureClose>("sureClose");

@@ -56,6 +56,16 @@ public abstract class GameTest
 		Do("wait 5", "press UI/languagepopup SetLanguage 0", "press UI/languagepopup Continue", "wait 5");
 	}
 
+	// Runs the lines and returns what the start printed.
+	protected static string Out(params string[] lines)
+	{
+		var w = new StringWriter();
+		TextWriter old = Console.Out;
+		Console.SetOut(w);
+		try { Do(lines); } finally { Console.SetOut(old); }
+		return w.ToString();
+	}
+
 	protected static void NoErrors()
 	{
 		Assert.Equal(0, PlayerLoop.exceptions);

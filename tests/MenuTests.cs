@@ -15,15 +15,6 @@ public class MenuTests : GameTest
 		return Scene.Find(p[0]).transform.Find(p[1]).GetComponent<Text>().text;
 	}
 
-	static string Out(params string[] lines)
-	{
-		var w = new StringWriter();
-		TextWriter old = Console.Out;
-		Console.SetOut(w);
-		try { Do(lines); } finally { Console.SetOut(old); }
-		return w.ToString();
-	}
-
 	static void Restart()
 	{
 		PlayerLoop.Reset();
@@ -31,7 +22,7 @@ public class MenuTests : GameTest
 		Do("wait 5");
 	}
 
-	static readonly string[] Run = { "press UI GoPlay", "wait 60", "press Control PauseToggle true", "press UI/pause Quit", "wait 30", "press UI/results GoStats" };
+	static readonly string[] Run = { "press UI GoPlay", "wait 60", "press Control PauseToggle true", "press UI/pause Quit", "wait 30" };
 
 	[Fact]
 	public void NavigationAndCurrencyHeader()
@@ -46,7 +37,7 @@ public class MenuTests : GameTest
 		Do("press UI/store Back", "wait 48");
 		Assert.True(On("UI/menu") && !On("UI/store"));
 		Assert.Equal("1234", Txt("UI/general/total_soul/body/text"));
-		Assert.Equal("2", Txt("UI/menu/pinata_button/notification/text"));
+		Assert.Contains("UI/menu/pinata_button/notification/text: 2", Out("screen"));
 		Do("press UI/menu GoHome");
 		Assert.True(On("UI/home") && !On("UI/menu"));
 		NoErrors();
@@ -77,7 +68,7 @@ public class MenuTests : GameTest
 	{
 		Begin();
 		Stats.AddSouls(250);
-		Do("press UI/home Upgrades", "press UI/upgrades/scroll/list/skill0 Buy", "press UI/upgrades/scroll/list/skill0 Confirm");
+		Do("press UI/home Upgrades", "press UI/upgrades/scroll/list/skill0/buy Buy", "press UI/upgrades/scroll/list/skill0/confirm Confirm");
 		Assert.Equal(1, SPlayerPrefs.GetInt("sklevel0"));
 		Assert.Equal(0, Stats.souls);
 		Assert.Equal("500", Txt("UI/upgrades/scroll/list/skill0/buy/text"));
@@ -91,8 +82,9 @@ public class MenuTests : GameTest
 		Stats.AddSouls(45000);
 		Stats.BuyCharacter(2);
 		Stats.BuyCharacter(5);
-		Do("press UI/home Powerups", "press UI/powerups Buy1", "press UI/powerups Confirm1",
-			"press UI/powerups/powerups/container/powerup0 Use", "press UI/powerups/powerups/container/powerup1 Use");
+		Do("press UI/home Powerups", "press UI/powerups/buy1_button Buy1", "press UI/powerups/confirm1_button Confirm1",
+			"press UI/powerups/powerups/container/powerup0/use Use", "press UI/powerups/powerups/container/powerup1/use Use");
+		Assert.False(On("UI/powerups/buy1_button") || On("UI/powerups/powerups/container/powerup0/use"));
 		Assert.True(BoostsStats.slotExtra);
 		Assert.Equal(0, Stats.souls);
 		Assert.Equal(new[] { BoostsStats.Boost.StartDash, BoostsStats.Boost.FinalDash }, BoostsStats.equip);
@@ -107,7 +99,9 @@ public class MenuTests : GameTest
 	{
 		Begin();
 		PetStats.OpenEgg(0);
-		Do("press UI/home Menu", "press UI/menu/meemos_button Click", "touch PetCamera/0", "release", "press UI/meemos Collect", "wait 1");
+		Do("press UI/home Menu", "press UI/menu/meemos_button Click", "touch PetCamera/0", "release");
+		Assert.Equal("250", Txt("UI/meemos/info/total_soul/text"));
+		Do("press UI/meemos/info/collect Collect", "wait 1");
 		Assert.Equal(250, Stats.souls);
 		Assert.InRange(PetStats.NowSeconds() - SPlayerPrefs.GetInt("pet0"), 0, 5);
 		Assert.Matches("^0(8:00:00|7:59:5)", Txt("UI/meemos/info/temp/text"));
@@ -123,7 +117,10 @@ public class MenuTests : GameTest
 		Assert.Equal(1, Stats.pinatas);
 		Assert.Equal(0, Stats.feathers);
 		Do("press PinataCamera/scene/Pinata Open");
+		Button collect = Scene.Find("UI/pinata/collect_button").GetComponent<Button>();
+		Assert.False(collect.interactable);
 		for (int i = 0; i < 7; i++) Do("touch PinataCamera/scene/Pinata", "release", "wait 12");
+		Assert.True(collect.interactable);
 		Do("press PinataCamera/scene/Pinata CollectButton");
 		Assert.Equal(0, SPlayerPrefs.GetInt("p_hits"));
 		Assert.Equal(0, Stats.pinatas);
@@ -136,8 +133,9 @@ public class MenuTests : GameTest
 	public void StorePurchaseUnpaidAndRestoreEmpty()
 	{
 		Begin();
-		string log = Out("press UI/home Menu", "press UI/menu/store_button Click", "press UI/store/scroll/list/runes Purchase",
-			"press UI/store/scroll/list/doublesouls Purchase", "press UI/store Restore");
+		string log = Out("press UI/home Menu", "press UI/menu/store_button Click", "press UI/store/scroll/list/runes/temp Purchase",
+			"press UI/store/scroll/list/doublesouls/temp Purchase", "press UI/store Restore", "screen");
+		Assert.Contains("UI/store/scroll/list/runes/temp/text: $0.99", log);
 		Assert.Contains("billing: Runes unpaid", log);
 		Assert.Contains("billing: DoubleSouls unpaid", log);
 		Assert.Contains("billing: restore", log);
@@ -151,10 +149,11 @@ public class MenuTests : GameTest
 	public void VideoForRune()
 	{
 		Begin();
-		Do("press UI/home Menu", "press UI/menu/store_button Click", "press UI/store/scroll/list/video SeeVideo");
-		Assert.Equal(1, Stats.feathers);
-		Assert.Equal(4, SPlayerPrefs.GetInt("seenVideos"));
-		NoErrors();
+		Do("press UI/home Menu", "press UI/menu/store_button Click");
+		for (int i = 0; i < 6; i++) Do("press UI/store/scroll/list/video/temp SeeVideo", "wait 1");
+		Assert.Equal(5, Stats.feathers);
+		Assert.Equal(0, SPlayerPrefs.GetInt("seenVideos"));
+		Assert.Equal(1, Program.errors);
 	}
 
 	[Fact]
@@ -174,13 +173,31 @@ public class MenuTests : GameTest
 	public void OptionsSavedAndSchemeSurvivesRestart()
 	{
 		Begin();
-		Do("press UI/home Menu", "press UI/menu/options_button Click", "press UI/options ToggleMusic", "press UI/options ToggleSound",
-			"press UI/options ToggleSmooth", "press UI/options ToggleMode", "press UI/options Back");
+		Do("press UI/home Menu", "press UI/menu/options_button Click", "press UI/options/music ToggleMusic", "press UI/options/sound ToggleSound",
+			"press UI/options/softmode ToggleSmooth", "press UI/options/mode_button ToggleMode", "press UI/options/back_button Back");
 		Assert.Equal(new[] { 0, 0, 1 }, new[] { "music", "sound", "smooth" }.Select(k => PlayerPrefs.GetInt(k)));
 		Assert.Equal("Tilt", Txt("UI/options/mode_button/text"));
 		Control.scheme = Control.Scheme.Swipes;
 		Restart();
 		Assert.Equal(Control.Scheme.Tilt, Control.scheme);
+		NoErrors();
+	}
+
+	[Fact]
+	public void MusicFollowsTheMusicSetting()
+	{
+		Begin();
+		PlayerPrefs.SetInt("tutorial", 1);
+		Assert.DoesNotContain("playing FireDanger", Out("screen"));
+		Do("press UI/home Menu", "press UI/menu/options_button Click", "press UI/options/sound ToggleSound");
+		Assert.Contains("playing Menu", Out("screen"));
+		Assert.Contains("playing InGame", Out("press UI GoPlay", "wait 60", "screen"));
+		Assert.Contains("playing Menu", Out(Run.Skip(2).Append("screen").ToArray()));
+		Do("press UI/results/back_button Menu", "press UI/menu/options_button Click", "press UI/options/music ToggleMusic", "press UI/options/sound ToggleSound");
+		Restart();
+		Assert.DoesNotContain("playing Menu", Out("screen"));
+		Assert.DoesNotContain("playing InGame", Out("press UI GoPlay", "wait 60", "screen"));
+		Assert.DoesNotContain("playing Menu", Out(Run.Skip(2).Append("screen").ToArray()));
 		NoErrors();
 	}
 
@@ -205,7 +222,7 @@ public class MenuTests : GameTest
 	{
 		Begin();
 		Stats.GiveTwitter();
-		Do("press UI/home Menu", "press UI/menu/store_button Click", "press UI/store/scroll/list/facebook Like", "pause", "resume");
+		Do("press UI/home Menu", "press UI/menu/store_button Click", "press UI/store/scroll/list/facebook/temp Like", "pause", "resume");
 		Assert.Equal(1000, Stats.souls);
 		Assert.True(On("UI/getGenericReward"));
 		Assert.Equal("500", Txt("UI/getGenericReward/prize"));
@@ -285,7 +302,7 @@ public class MenuTests : GameTest
 	{
 		Begin();
 		Stats.highscoreRK = 98765;
-		Assert.Contains("Leaderboard highscore: 98765", Out("press UI GoRanking"));
+		Assert.Contains("Leaderboard highscore: 98765", Out("press UI/home Menu", "press UI/menu/ranking_button Click", "press UI/ranking/leaderboard_button GoRanking"));
 		NoErrors();
 	}
 

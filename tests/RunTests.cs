@@ -11,7 +11,7 @@ public class RunTests : GameTest
 
 	static string Txt(Component c, string path) { return c.transform.Find(path).GetComponent<Text>().text; }
 
-	static void Play() { Begin(); PlayerPrefs.SetInt("tutorial", 1); Do("press UI GoPlay", "wait 25"); }
+	static void Play() { Begin(); PlayerPrefs.SetInt("tutorial", 1); Do("press UI/home/play_button GoPlay", "wait 25"); }
 
 	// Places an entity the way Flow does, in a lane, ahead of the player.
 	static GameObject Put(string name, float dy = 2, int lane = 1)
@@ -59,9 +59,9 @@ public class RunTests : GameTest
 	{
 		Begin();
 		Stats.AddSouls(12000);
-		Do("touch runa/touch", "drag 600 500", "release", "wait 2", "press UI/home Buy");
+		Do("touch runa/touch", "drag 600 500", "release", "wait 2", "press UI/home/buy_button Buy");
 		Assert.False(SG.home.transform.Find("buy_button").gameObject.activeSelf);
-		Do("press UI/home Confirm");
+		Do("press UI/home/confirm_button Confirm");
 		Assert.Equal(2000, Stats.souls);
 		Assert.Equal(1, SPlayerPrefs.GetInt("bought1"));
 		Assert.Equal(1, SPlayerPrefs.GetInt("selectedChar"));
@@ -287,6 +287,7 @@ public class RunTests : GameTest
 		Put("soul", 1);
 		Do("wait 15");
 		Assert.Equal(1, C.fevers);
+		Assert.True(SG.hud.transform.Find("fever").gameObject.activeSelf);
 		Assert.Equal(1, Stats.totalfevers);
 		Do("wait 20");
 		Assert.True(LS.onBonusVisually && LS.bonusTime > 8);
@@ -391,6 +392,8 @@ public class RunTests : GameTest
 		Assert.Equal(m.ToString("0.0"), Txt(SG.results, "c/c/stats/distance"));
 		Assert.Equal(points.ToString(), Txt(SG.results, "c/c/stats/score"));
 		Assert.Equal(Localization.GetText(90), Txt(SG.results, "c/c/stats/score_title"));
+		Assert.True(SG.results.transform.Find("c/c/stats/new_record").GetComponent<Image>().enabled);
+		Assert.Contains("UI/results/c/c/missions/gMission0/name: " + MissionManagement.sessionMissions[0].GetTitle(), Out("screen"));
 		NoErrors();
 	}
 
@@ -404,7 +407,7 @@ public class RunTests : GameTest
 		Assert.True(C.paused && SG.pause.gameObject.activeSelf && Time.timeScale == 0);
 		Assert.Equal(m, LS.metros);
 		Assert.False(SG.hud.transform.Find("pause_button").gameObject.activeSelf);
-		Assert.NotEqual("", Txt(SG.pause, "missionsC/missions/mission0/name"));
+		Assert.Contains("UI/pause/missionsC/missions/mission0/description: " + MissionManagement.sessionMissions[0].GetDescription(), Out("screen"));
 		Do("press UI/pause Unpause", "wait 5");
 		Assert.Equal("3", Txt(SG.pause, "pause"));
 		Do("wait 40");

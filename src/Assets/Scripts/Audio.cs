@@ -59,6 +59,7 @@ public class Audio : MonoBehaviour
 
 	public Loop StartLoop(Clips _clip, float _volume = 1, float _pan = 0, bool _separate = false, bool _fadeIn = false, bool _music = false)
 	{
+		_music |= _clip == Clips.Menu || _clip == Clips.InGame;
 		if (_music ? !Options.music : !Options.sound)
 		{
 			return null;
