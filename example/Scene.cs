@@ -285,6 +285,7 @@ public static class Scene
 		PetSection ps = sg.meemos = Sec<PetSection>("meemos");
 		Texts(ps, "info/title info/message info/name info/description info/temp/text info/total_soul/text info/total_feather/text");
 		Texts(ps, "info/collect open_button", typeof(RectTransform));
+		foreach (string n in new[] { "info/name", "info/description", "info/total_soul", "info/total_feather" }) ps.transform.Find(n).gameObject.SetActive(false);
 		GameObject pcam = ps.camera = Make("PetCamera", null, typeof(Camera));
 		pcam.transform.position = new Vector3(0, 0, -10);
 		Meemocean ocean = pcam.AddComponent<Meemocean>();
