@@ -66,8 +66,9 @@ public static class Program
 
 	static void Press(string[] a)
 	{
-		if (Obj(a[1]).GetComponents<Button>().Any(b => !b.interactable)) throw new Exception("the button is not interactable");
-		for (Transform t = Obj(a[1]).transform; t != null; t = t.parent)
+		GameObject go = Obj(a[1]);
+		if (go.GetComponents<Button>().Any(b => !b.interactable)) throw new Exception("the button is not interactable");
+		for (Transform t = go.transform; t != null; t = t.parent)
 			foreach (MonoBehaviour c in t.GetComponents<MonoBehaviour>())
 			{
 				int n = a.Length - 3;
