@@ -7,8 +7,9 @@ public class FireBall : Entity
     private float time = 0.5f;
     public bool direction = true;
 
-    public void OnEnable()
+    public override void OnEnable()
     {
+        base.OnEnable();
         time = 0.5f;
     }
 

@@ -601,7 +601,9 @@ public class Flow : MonoBehaviour {
 				int numToPlant = 1 + (Random.value < difficulty / 5f ? 1 : 0);
 				for (int i = 0; i < Mathf.Min(numToPlant, candidates.Count); i++) {
 					toAdd++;
-					int num = candidates[Random.Range(0, candidates.Count)];
+					int pick = Random.Range(i, candidates.Count);
+					int num = candidates[pick];
+					candidates[pick] = candidates[i];
 					_wave[num] = (Random.value < Mathf.Clamp(difficulty / 15f, 0f, 1f) ? "megabrick" : "brick");
 					heat[num] = -2;
 				}
@@ -609,7 +611,9 @@ public class Flow : MonoBehaviour {
 				int numToPlant = 1 + (Random.value < difficulty / 5f ? 1 : 0);
 				for (int i = 0; i < Mathf.Min(numToPlant, candidates.Count); i++) {
 					toAdd++;
-					int num = candidates[Random.Range(0, candidates.Count)];
+					int pick = Random.Range(i, candidates.Count);
+					int num = candidates[pick];
+					candidates[pick] = candidates[i];
 					_wave[num] = "brick";
 					heat[num] = -2;
 				}

@@ -82,7 +82,7 @@ public class Pet : MonoBehaviour
 			bool flag = true;
 			foreach (Pet pet in pets)
 			{
-				if (pet.pIndex == num)
+				if (pet != this && pet.pIndex == num)
 				{
 					flag = false;
 				}
@@ -94,7 +94,9 @@ public class Pet : MonoBehaviour
 		}
 		if (this.index != 0 && list.Count == 0)
 		{
+			pets.Remove(this);
 			UnityEngine.Object.Destroy(base.gameObject);
+			return;
 		}
 		else if (list.Count > 0)
 		{

@@ -102,6 +102,7 @@ public class PoolMaster : MonoBehaviour
 			if (prefab.name == _name)
 			{
 				GameObject go = Instantiate(prefab);
+				go.name = _name;
 				go.SetActive(false);
 				go.transform.parent = instance.transform;
 				_pool.instances.Add(go);

@@ -18,7 +18,7 @@ public class Streak{
 		}
 		num--;
 		if(num == 0){
-			Control.instance.StreakBonus(origNum * (int)Skills.GetComboBonusRate());
+			Control.instance.StreakBonus((int)(origNum * Skills.GetComboBonusRate()));
 			Audio.instance.Play(Audio.Clips.Bonus, 1f, Control.instance.player.transform.position.x/Control.limit);
 		}
 	}

@@ -60,6 +60,15 @@ public class MenuTests : GameTest
 		Assert.Equal(souls + 25000, Stats.souls);
 		Do("press UI/getReward Continue", "press UI/results Menu", "press UI/menu/challenges_button Click");
 		Assert.Equal("Level 4", Txt("UI/challenges/text_level"));
+		// the last mission (47, lifetime souls) done: the final level's 50 runes are given
+		for (int i = 0; i < 50; i++) if (i != 47) MissionManagement.missions[i].Complete();
+		Stats.AddSouls(200000);
+		int runes = Stats.feathers;
+		Do(Run);
+		Do("wait 200");
+		Assert.True(On("UI/getReward"));
+		Assert.Equal(8, SPlayerPrefs.GetInt("lastlrwd"));
+		Assert.Equal(runes + 50, Stats.feathers);
 		NoErrors();
 	}
 

@@ -180,6 +180,39 @@ public class RunTests : GameTest
 	}
 
 	[Fact]
+	public void RespawnedEntitiesAndWallBricksStartFresh()
+	{
+		Play();
+		string[] names = { "puf", "brick", "fireball" };
+		Put("magnet", 1);
+		Do("wait 15");
+		GameObject[] used = names.Select(n => Put(n, 4)).ToArray();
+		Do("wait 1");
+		foreach (GameObject g in used)
+		{
+			Assert.True(g.GetComponent<Entity>().alreadyMagnetized);
+			PoolMaster.Despawn(g);
+		}
+		for (int i = 0; i < names.Length; i++)
+		{
+			Assert.Same(used[i], Put(names[i], 4));
+			Assert.False(used[i].GetComponent<Entity>().alreadyMagnetized);
+		}
+		// a wall brick struck by thunder leaves its wall: reused, it is not broken with the wall
+		Flow.instance.DoWall();
+		Brick[] wall = GameObject.FindGameObjectsWithTag("Brick").Select(g => g.GetComponent<Brick>()).Where(b => b != null && b.hive != null).ToArray();
+		Assert.Equal(5, wall.Length);
+		wall[0].gameObject.SendMessage("ThunderStruck", true);
+		GameObject again = Put("brick", 4);
+		Assert.Same(wall[0].gameObject, again);
+		Assert.Null(wall[0].hive);
+		wall[1].hive.Hit(wall[1]);
+		Assert.True(again.activeSelf);
+		Assert.False(wall[1].gameObject.activeSelf || wall[4].gameObject.activeSelf);
+		NoErrors();
+	}
+
+	[Fact]
 	public void CollectSoulsStreak()
 	{
 		Play();

@@ -53,13 +53,16 @@ public class LevelRewardStats
     public static void GiveReward()
     {
         int lastLevelRewarded = SPlayerPrefs.GetInt("lastlrwd", 0);
+        int level = MissionManagement.GetLevel();
 
-        if (lastLevelRewarded >= MissionManagement.GetLevel())
+        if (level == -1) level = 8;
+
+        if (lastLevelRewarded >= level)
         {
             return;
         }
 
-        SPlayerPrefs.SetInt("lastlrwd", MissionManagement.GetLevel());
+        SPlayerPrefs.SetInt("lastlrwd", level);
 
         LevelReward reward = LevelRewardStats.GetReward();
         if (reward.type == RewardType.Stars)

@@ -236,7 +236,7 @@ public class Meemocean : MonoBehaviour
 
                 float n = UnityEngine.Random.Range(3.85f, 5f);
 
-                this.meemos[i].transform.localScale = new Vector3(UnityEngine.Random.value < 0.5f ? -1f : 1f, 1f, 1f) * UnityEngine.Random.Range(3.85f, 5f);
+                this.meemos[i].transform.localScale = new Vector3(UnityEngine.Random.value < 0.5f ? -1f : 1f, 1f, 1f) * n;
                 this.meemos[i].GetComponent<SpriteRenderer>().sortingOrder = Mathf.FloorToInt(n * 100f);
             }
             else

@@ -28,7 +28,7 @@ public class Shake : MonoBehaviour
 
 		if (shake > 0)
 		{
-			transform.localPosition = Random.insideUnitSphere * shakeAmount * Mathf.Clamp01(0.1f);
+			transform.localPosition = Random.insideUnitSphere * shakeAmount * Mathf.Clamp01(shake);
 			shake -= Time.deltaTime * decreaseFactor;
 		}
 		else if(continuousShake <= 0)

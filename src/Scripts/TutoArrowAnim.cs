@@ -55,7 +55,7 @@ public class TutoArrowAnim : MonoBehaviour
         transform.position = Vector3.Lerp(Orig(),v,Mathf.SmoothStep(0,1,time/maxTime));
 
         GetComponent<Image>().color = Color.Lerp(new Color(1, 1, 1, 0), Color.white,
-            Mathf.SmoothStep(0, 1, time < maxTime * 0.5f ? time * 2 / (maxTime * 0.5f) : 1-(time-maxTime * 0.5f)*2/maxTime/2));
+            Mathf.SmoothStep(0, 1, time < maxTime * 0.5f ? time / (maxTime * 0.5f) : 1-(time-maxTime * 0.5f)*2/maxTime));
 
         if (time > maxTime)
         {

@@ -65,7 +65,7 @@ public class DebugMenu : MonoBehaviour {
 			float offset = 0.0f;
 			float size = Screen.width / sections;
 			
-			float xpos = 4 * Screen.width / 5;
+			float xpos = 3 * Screen.width / 5;
 			GUI.Label(new Rect(xpos,Screen.height*pos,Screen.width / sections, Screen.height*0.025f), "General");
 			pos += 0.025f;
 

@@ -161,7 +161,7 @@ public class Results : Section
 		}
 		else
 		{
-			prog = Mathf.Lerp(0, postProg, 1 - ((barAnimTime / barAnimTimeMax) / postProg));
+			prog = Mathf.Lerp(0, postProg, 1 - ((barAnimTime / barAnimTimeMax) / postPart));
 			level = postLevel;
 		}
 

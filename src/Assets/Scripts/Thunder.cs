@@ -109,6 +109,7 @@ public class Thunder : MonoBehaviour {
 		foreach (GameObject go in tmpList) {
 			if (go.transform.position.y <= limit) {
 				DoWave();
+				break;
 			}
 		}
 

@@ -69,7 +69,7 @@ public class Tutorial : Section {
 		step3_enemy_present = false;
 		step3_megastep = 0;
 		step4_megastep = 0;
-		step4_time = 0f;
+		step4_time = 15f;
 
 		textTime = 3f;
 		text = true;

@@ -119,6 +119,8 @@ public static class MissionManagement {
 		}
 		m_extraRunes = 0;
 		m_extraPinatas = 0;
+		SPlayerPrefs.SetInt("extraRunes", 0);
+		SPlayerPrefs.SetInt("extraPinatas", 0);
 	}
 
 	public static int GetLevel(){

@@ -4,8 +4,9 @@ public class Puf : Entity
 {
     public Sprite[] possibles;
 
-    public void OnEnable()
+    public override void OnEnable()
     {
+        base.OnEnable();
         GetComponent<SpriteRenderer>().sprite = possibles[UnityEngine.Random.Range(0, possibles.Length)];
         // Pintar
         GetComponent<SpriteRenderer>().enabled = true;

@@ -105,6 +105,7 @@ public class Jackpot : MonoBehaviour
 
         this.dragging = true;
         this.originalPos = GetMouse().y;
+        this.prevPos = this.originalPos;
         this.offset = wheel.rotation.eulerAngles.z;
         this.force = 0f;
 

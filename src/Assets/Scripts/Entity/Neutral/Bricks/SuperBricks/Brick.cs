@@ -7,7 +7,8 @@ public class Brick : Entity {
 	public Sprite normal;
 	public Sprite broken;
 
-	public void OnEnable(){
+	public override void OnEnable(){
+		base.OnEnable();
 		GetComponent<SpriteRenderer>().sprite = normal;
 
 	}
@@ -90,6 +91,7 @@ public class Brick : Entity {
 	}
 
 	public void Die(bool _doSound = true){
+		hive = null;
 		if (_doSound) {
 			Audio.instance.Play (Audio.Clips.BreakWall, 1.0f, transform.position.x / Control.limit);
 		}

@@ -19,14 +19,14 @@ public class BrickHive {
 	}
 	public void Vanish(){
 		foreach (Brick b in hive) {
-			b.hive = null;
+			if (b.hive == this) b.hive = null;
 		}
 		hive = null;
 	}
 	public void Hit(Brick _brick, bool _firstHit = false){
 		Audio.instance.Play (Audio.Clips.BreakWall, 1.0f, 0.0f);
 		foreach (Brick b in hive) {
-			b.Die (false);
+			if (b.hive == this) b.Die (false);
 		}
 		Vanish ();
 	}
