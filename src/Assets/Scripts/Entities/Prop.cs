@@ -39,19 +39,19 @@ public class Prop : Entity
 
 		lastRan = value;
 		this.speedSel = Mathf.Lerp(this.speedVar.x, this.speedVar.y, value);
-		bool flag = Prop.side;
+		bool onRight = Prop.side;
 		if (!fullwidth && !fullSet)
 		{
 			Prop.side = !Prop.side;
 		}
-		base.transform.localScale = new Vector3((!flag) ? 1f : -1f, (!vertical) ? 1f : ((Random.value > 0.5f) ? 1f : -1f), 1f) * Mathf.Lerp(this.minScale, this.maxScale, value) * ((!fullwidth) ? 1f : (Camera.main.aspect / 0.5625f));
+		base.transform.localScale = new Vector3((!onRight) ? 1f : -1f, (!vertical) ? 1f : ((Random.value > 0.5f) ? 1f : -1f), 1f) * Mathf.Lerp(this.minScale, this.maxScale, value) * ((!fullwidth) ? 1f : (Camera.main.aspect / 0.5625f));
 		base.transform.rotation = Quaternion.Euler(0f, 0f, Random.Range(this.minAngle, this.maxAngle));
-		base.transform.position = new Vector3((flag ? 1f : -1f) * Control.limit, base.transform.position.y, 0f);
+		base.transform.position = new Vector3((onRight ? 1f : -1f) * Control.limit, base.transform.position.y, 0f);
 
 		if (fullSet)
 			base.transform.position = new Vector3(Random.Range(-1f, 1f) * Control.limit, base.transform.position.y, 0f);
 
-		this.hSpeed = Random.Range(this.hSpeedVar.x, this.hSpeedVar.y) * (flag ? -1f : 1f);
+		this.hSpeed = Random.Range(this.hSpeedVar.x, this.hSpeedVar.y) * (onRight ? -1f : 1f);
 		Color color = Color.Lerp(this.colorVar1, this.colorVar2, Random.value);
 		base.GetComponent<SpriteRenderer>().color = new Color(color.r, color.g, color.b, Random.Range(this.alphaVar.x, this.alphaVar.y));
 		base.GetComponent<SpriteRenderer>().sortingOrder = 4 + Mathf.RoundToInt(Mathf.Lerp(0f, 1000f, value));
@@ -64,10 +64,10 @@ public class Prop : Entity
 			return base.transform.position;
 		}
 
-		Vector3 result = base.transform.position;
-		result += Vector3.up * -1f * 2f * this.speedSel * Time.fixedDeltaTime * Control.globalMult;
-		result += Vector3.right * this.hSpeed * Time.fixedDeltaTime * Control.globalMult;
+		Vector3 newPos = base.transform.position;
+		newPos += Vector3.up * -1f * propSpeed * this.speedSel * Time.fixedDeltaTime * Control.globalMult;
+		newPos += Vector3.right * this.hSpeed * Time.fixedDeltaTime * Control.globalMult;
 
-		return result;
+		return newPos;
 	}
 }
