@@ -6,7 +6,7 @@ public class Soul : Entity
 
 	private const float timeMoveMax = 0.75f;
 
-	private float timeMove = 0.75f;
+	private float timeMove = timeMoveMax;
 
 	private bool picked = false;
 
@@ -21,17 +21,17 @@ public class Soul : Entity
 		base.OnEnable();
 		this.picked = false;
 		this.origPosition = base.transform.position;
-		this.timeMove = 0.75f;
+		this.timeMove = timeMoveMax;
 	}
 
 	public override Vector3 MoveUpdate()
 	{
-		Vector3 result = base.MoveUpdate();
+		Vector3 newPos = base.MoveUpdate();
 
 		if (this.picked)
 		{
 			this.timeMove -= Time.deltaTime;
-			result = Vector3.Lerp(base.transform.position, StoreGeneral.instance.hud.transform.Find("jumpArrows").transform.position, 1f - this.timeMove / 0.75f);
+			newPos = Vector3.Lerp(base.transform.position, StoreGeneral.instance.hud.transform.Find("jumpArrows").transform.position, 1f - this.timeMove / timeMoveMax);
 			if (this.timeMove <= 0.25f)
 			{
 				this.Stock();
@@ -41,10 +41,10 @@ public class Soul : Entity
 		}
 		else if (this.alreadyMagnetized)
 		{
-			base.transform.localScale = Vector3.one * Mathf.Clamp((result.y - Control.instance.player.transform.position.y) / 2f, 0.2f, 1f);
+			base.transform.localScale = Vector3.one * Mathf.Clamp((newPos.y - Control.instance.player.transform.position.y) / 2f, 0.2f, 1f);
 		}
 
-		return result;
+		return newPos;
 	}
 
 	private void Stock()
