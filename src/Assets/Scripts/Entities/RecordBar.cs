@@ -11,8 +11,8 @@ public class RecordBar : Entity
 		{
 			if (base.transform.position.y < Control.instance.player.transform.position.y)
 			{
-				GameObject gameObject = PoolMaster.SpawnReference("Entities", destroy.name, new Vector3(0f, base.transform.position.y, 0f), Quaternion.Euler(-90f, 0f, 0f));
-				((Component)gameObject.GetComponent<ParticleSystem>()).GetComponent<Renderer>().material.SetColor("_TintColor", base.transform.Find("Canvas/bar").GetComponent<Image>().color);
+				GameObject fx = PoolMaster.SpawnReference("Entities", destroy.name, new Vector3(0f, base.transform.position.y, 0f), Quaternion.Euler(-90f, 0f, 0f));
+				fx.GetComponent<ParticleSystem>().GetComponent<Renderer>().material.SetColor("_TintColor", base.transform.Find("Canvas/bar").GetComponent<Image>().color);
 				PoolMaster.Despawn(base.gameObject);
 				Audio.instance.Play(Audio.Clips.RecordBar, 1f, 0f);
 			}
