@@ -36,34 +36,34 @@ public class DashEffect : MonoBehaviour
 			if (this.currentStep <= 0f)
 			{
 				this.currentStep = this.ratio;
-				GameObject gameObject;
+				GameObject copy;
 				if (this.disabledInstances.Count <= 0)
 				{
-					gameObject = new GameObject();
-					gameObject.transform.SetParent(base.transform);
-					gameObject.transform.localScale = Vector3.one;
-					gameObject.AddComponent<SpriteRenderer>().sprite = base.GetComponent<SpriteRenderer>().sprite;
+					copy = new GameObject();
+					copy.transform.SetParent(base.transform);
+					copy.transform.localScale = Vector3.one;
+					copy.AddComponent<SpriteRenderer>().sprite = base.GetComponent<SpriteRenderer>().sprite;
 				}
 				else
 				{
-					gameObject = this.disabledInstances[0];
+					copy = this.disabledInstances[0];
 					this.disabledInstances.RemoveAt(0);
-					gameObject.SetActive(true);
-					gameObject.GetComponent<SpriteRenderer>().sprite = base.GetComponent<SpriteRenderer>().sprite;
+					copy.SetActive(true);
+					copy.GetComponent<SpriteRenderer>().sprite = base.GetComponent<SpriteRenderer>().sprite;
 				}
-				gameObject.transform.position = base.transform.position;
-				gameObject.transform.rotation = base.transform.rotation;
-				gameObject.GetComponent<SpriteRenderer>().color = this.color;
-				this.instances.Add(gameObject.GetComponent<SpriteRenderer>());
+				copy.transform.position = base.transform.position;
+				copy.transform.rotation = base.transform.rotation;
+				copy.GetComponent<SpriteRenderer>().color = this.color;
+				this.instances.Add(copy.GetComponent<SpriteRenderer>());
 			}
 		}
 		for (int i = this.instances.Count - 1; i >= 0; i--)
 		{
 			SpriteRenderer spriteRenderer = this.instances[i];
 			Color color = spriteRenderer.color;
-			float num = color.a * (1f / this.color.a);
-			num -= Time.deltaTime / this.ratio / (float)(this.copies - 1);
-			if (num <= 0f)
+			float alpha = color.a * (1f / this.color.a);
+			alpha -= Time.deltaTime / this.ratio / (float)(this.copies - 1);
+			if (alpha <= 0f)
 			{
 				this.instances.Remove(spriteRenderer);
 				this.disabledInstances.Add(spriteRenderer.gameObject);
@@ -71,7 +71,7 @@ public class DashEffect : MonoBehaviour
 			}
 			else
 			{
-				color.a = num / (1f / this.color.a);
+				color.a = alpha / (1f / this.color.a);
 				spriteRenderer.color = color;
 				spriteRenderer.gameObject.transform.position += this.dir * Time.deltaTime;
 			}
@@ -84,9 +84,9 @@ public class DashEffect : MonoBehaviour
 		{
 			for (int i = this.instances.Count - 1; i >= 0; i--)
 			{
-				GameObject gameObject = this.instances[i].gameObject;
+				GameObject copy = this.instances[i].gameObject;
 				this.instances.RemoveAt(i);
-				Object.Destroy(gameObject);
+				Object.Destroy(copy);
 			}
 		}
 	}
