@@ -6,9 +6,9 @@ public class FleeAnim : MonoBehaviour
 
 	public static float merge;
 
-	private float t;
+	private float fleeTime;
 
-	private GameObject portal2;
+	private GameObject spawnedPortal;
 
 	public static FleeAnim instance = null;
 
@@ -19,13 +19,13 @@ public class FleeAnim : MonoBehaviour
 
 	public void Flee()
 	{
-		((Component)base.transform).GetComponent<Animator>().Play("luci_flee", 0, 0f);
-		this.t = 10f;
-		GameObject gameObject = PoolMaster.SpawnReference("Entities", portal.name, ((Component)base.transform.Find("portal")).transform.position, ((Component)base.transform.Find("portal")).transform.rotation);
-		gameObject.GetComponent<Portal>().cinematic = true;
-		gameObject.transform.parent = base.transform.Find("portal");
-		gameObject.transform.localScale = Vector3.one;
-		this.portal2 = gameObject;
+		base.transform.GetComponent<Animator>().Play("luci_flee", 0, 0f);
+		this.fleeTime = 10f;
+		GameObject spawned = PoolMaster.SpawnReference("Entities", portal.name, base.transform.Find("portal").transform.position, base.transform.Find("portal").transform.rotation);
+		spawned.GetComponent<Portal>().cinematic = true;
+		spawned.transform.parent = base.transform.Find("portal");
+		spawned.transform.localScale = Vector3.one;
+		this.spawnedPortal = spawned;
 	}
 
 	public void SpawnPortal()
@@ -34,17 +34,17 @@ public class FleeAnim : MonoBehaviour
 
 	private void Update()
 	{
-		if (this.t > 0f)
+		if (this.fleeTime > 0f)
 		{
-			this.t -= Time.deltaTime;
+			this.fleeTime -= Time.deltaTime;
 			FleeAnim.merge = 0.5f;
-			if (this.t < 8.5f)
+			if (this.fleeTime < 8.5f)
 			{
 				FleeAnim.merge = 1f;
 			}
-			if (!this.portal2)
+			if (!this.spawnedPortal)
 			{
-				this.t = 0f;
+				this.fleeTime = 0f;
 			}
 		}
 		else
