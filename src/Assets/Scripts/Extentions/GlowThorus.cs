@@ -6,7 +6,7 @@ public class GlowThorus : MonoBehaviour
 
 	private void OnEnable()
 	{
-		if ((bool)Control.instance)
+		if (Control.instance)
 		{
 			Color color = Control.instance.wingColors[(int)Home.character];
 			color.a = 1f;
@@ -19,11 +19,11 @@ public class GlowThorus : MonoBehaviour
 		GetComponent<Renderer>().sortingLayerID = base.transform.parent.GetComponent<Renderer>().sortingLayerID;
 		GetComponent<Renderer>().sortingOrder = base.transform.parent.GetComponent<Renderer>().sortingOrder - 2;
 
-		int num = 25;
-		GetComponent<LineRenderer>().SetVertexCount(num);
-		for (int i = 0; i < num; i++)
+		int vertexCount = 25;
+		GetComponent<LineRenderer>().SetVertexCount(vertexCount);
+		for (int i = 0; i < vertexCount; i++)
 		{
-			GetComponent<LineRenderer>().SetPosition(i, new Vector3(Mathf.Cos(3.14159274f * i / (float)(num - 1)), (inv ? 1 : -1) * Mathf.Sin(3.14159274f * i / (float)(num - 1)), 0f));
+			GetComponent<LineRenderer>().SetPosition(i, new Vector3(Mathf.Cos(Mathf.PI * i / (float)(vertexCount - 1)), (inv ? 1 : -1) * Mathf.Sin(Mathf.PI * i / (float)(vertexCount - 1)), 0f));
 		}
 	}
 }
