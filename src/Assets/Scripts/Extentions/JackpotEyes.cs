@@ -10,8 +10,8 @@ public class JackpotEyes : MonoBehaviour
 
 	private void Update()
 	{
-		float num = Mathf.Lerp(10f, 100f, Mathf.Abs(Jackpot.instance.force / 1000f));
-		base.transform.rotation = Quaternion.Euler(base.transform.rotation.eulerAngles + new Vector3(0f, 0f, Time.deltaTime * num * ((base.transform.position.x >= 0f)? -1f : 1f)));
+		float spinSpeed = Mathf.Lerp(10f, 100f, Mathf.Abs(Jackpot.instance.force / 1000f));
+		base.transform.rotation = Quaternion.Euler(base.transform.rotation.eulerAngles + new Vector3(0f, 0f, Time.deltaTime * spinSpeed * ((base.transform.position.x >= 0f)? -1f : 1f)));
 		
 		Color color = Color.grey;
 		if (!Jackpot.instance.blocked)
