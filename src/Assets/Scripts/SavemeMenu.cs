@@ -15,14 +15,12 @@ public class SavemeMenu : Section
 	{
 		get
 		{
-			int r = Control.instance.restarts;
+			int restarts = Control.instance.restarts;
 
-			if (Control.instance.free_restart && r > 0)
-				r--;
+			if (Control.instance.free_restart && restarts > 0)
+				restarts--;
 
-			int RessurectionPrice = Mathf.Clamp(Mathf.FloorToInt(Mathf.Pow(2, ((float)r))), 1, int.MaxValue);
-
-			return RessurectionPrice;
+			return Mathf.Clamp(Mathf.FloorToInt(Mathf.Pow(2, ((float)restarts))), 1, int.MaxValue);
 		}
 	}
 
