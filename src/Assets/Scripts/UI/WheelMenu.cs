@@ -59,18 +59,18 @@ public class WheelMenu : Section {
 			wheel.wheel.transform.Find("Canvas/price" + (i + 1).ToString() + "_image").GetComponent<Image>().sprite = icons[i];
 		}
 
-		float cp = UnityEngine.Random.Range(0f, 1f);
-		int ff = 0;
+		float roll = UnityEngine.Random.Range(0f, 1f);
+		int chosen = 0;
 		float acum = 0f;
 		bool salto = false;
 
-		while (ff < prizes && !salto) {
-			acum += premProbs[ff];
-			if (cp > acum) ff ++;
+		while (chosen < prizes && !salto) {
+			acum += premProbs[chosen];
+			if (roll > acum) chosen ++;
 			else salto = true;
 		}
 
-		prem = ff;
+		prem = chosen;
 
 		wheel.Prepare(prem);
 	}
@@ -92,10 +92,10 @@ public class WheelMenu : Section {
 
 		price1.GetComponent<Text>().text = GetPrizeText(prem);
 
-		int x = prem;
-		if (x == 2 || x == 4) x = 0;
+		int iconIndex = prem;
+		if (iconIndex == 2 || iconIndex == 4) iconIndex = 0;
 
-		price2.GetComponent<Image>().sprite = icons[x];
+		price2.GetComponent<Image>().sprite = icons[iconIndex];
 	}
 
 	
@@ -110,9 +110,9 @@ public class WheelMenu : Section {
 
 	public string GetPrizeText(int _index) {
 		int prize = Skills.GetWheelPrizeValue(_index);
-		string s = prize.ToString();
-		if (_index == 3 || _index == 5 || _index == 6) s += "'";
-		return s;
+		string text = prize.ToString();
+		if (_index == 3 || _index == 5 || _index == 6) text += "'";
+		return text;
 	}
 	#endregion
 }
