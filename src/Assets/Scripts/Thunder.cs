@@ -100,13 +100,13 @@ public class Thunder : MonoBehaviour {
 		if (time < 0f) Deactivate();
 
 
-		List<GameObject> tmpList;
+		List<GameObject> targets;
 		
-		tmpList = new List<GameObject>();
-		tmpList.AddRange(GameObject.FindGameObjectsWithTag("Enemy"));
-		tmpList.AddRange(GameObject.FindGameObjectsWithTag("Projectile"));
+		targets = new List<GameObject>();
+		targets.AddRange(GameObject.FindGameObjectsWithTag("Enemy"));
+		targets.AddRange(GameObject.FindGameObjectsWithTag("Projectile"));
 
-		foreach (GameObject go in tmpList) {
+		foreach (GameObject go in targets) {
 			if (go.transform.position.y <= limit) {
 				DoWave();
 				break;
@@ -124,12 +124,12 @@ public class Thunder : MonoBehaviour {
 
 		Vector3 lastPos = transform.position;
 		
-		List<GameObject> tmpList;
-		tmpList = new List<GameObject>();
-		tmpList.AddRange(GameObject.FindGameObjectsWithTag("Enemy"));
-		tmpList.AddRange(GameObject.FindGameObjectsWithTag("Projectile"));
+		List<GameObject> targets;
+		targets = new List<GameObject>();
+		targets.AddRange(GameObject.FindGameObjectsWithTag("Enemy"));
+		targets.AddRange(GameObject.FindGameObjectsWithTag("Projectile"));
 
-		foreach (GameObject go in tmpList) {
+		foreach (GameObject go in targets) {
 			if (go.transform.position.y < 5f) {
 				if (go.transform.position.y > -5f) {
 					float dist = Vector3.Distance(go.transform.position, lastPos);
@@ -154,17 +154,17 @@ public class Thunder : MonoBehaviour {
 
 	public void DoSummonWave(Vector3 _origin) {
 		mat.SetFloat ("_HueShift", hsvalues[(int)Home.character]);
-		List<GameObject> tmpList = new List<GameObject>();
+		List<GameObject> targets = new List<GameObject>();
 		float minDistance = 4f;
 		Vector3 lastPos = _origin;
 		
-		tmpList.AddRange(GameObject.FindGameObjectsWithTag("Enemy"));
-		tmpList.AddRange(GameObject.FindGameObjectsWithTag("Brick"));
-		tmpList.AddRange(GameObject.FindGameObjectsWithTag("Projectile"));
+		targets.AddRange(GameObject.FindGameObjectsWithTag("Enemy"));
+		targets.AddRange(GameObject.FindGameObjectsWithTag("Brick"));
+		targets.AddRange(GameObject.FindGameObjectsWithTag("Projectile"));
 
 		Audio.instance.Play(Audio.Clips.Thunder);
 
-		foreach (GameObject go in tmpList) {
+		foreach (GameObject go in targets) {
 			if (go.transform.position.y > -5f) {
 				var bolt = Instantiate(thunderSummon[(int)Home.character], go.transform.position, Quaternion.LookRotation(go.transform.position - lastPos)) as GameObject;
 				ParticleSystem ps = bolt.GetComponent<ParticleSystem>();
