@@ -13,8 +13,8 @@ public class SkillList : MonoBehaviour
 	{
 		instance = this;
 		
-		float d = skill.GetComponent<RectTransform>().offsetMin.y * 12f - (margin * 12f - 1);
-		GetComponent<RectTransform>().offsetMin = new Vector2(0, d);
+		float bottom = skill.GetComponent<RectTransform>().offsetMin.y * 12f - (margin * 12f - 1);
+		GetComponent<RectTransform>().offsetMin = new Vector2(0, bottom);
 		Restart();
 	}
 
