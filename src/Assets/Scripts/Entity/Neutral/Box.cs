@@ -22,8 +22,8 @@ public class Box : Entity {
 	}
 	public void Spawn(){
 		if (res == "pet") {
-			GameObject p = Resources.Load(res) as GameObject;
-			GameObject g = Instantiate(p, transform.position, Quaternion.identity) as GameObject;
+			GameObject prefab = Resources.Load(res) as GameObject;
+			GameObject g = Instantiate(prefab, transform.position, Quaternion.identity) as GameObject;
 		} else {
 			GameObject g = PoolMaster.SpawnReference("Entities", res, transform.position, Quaternion.identity);
 			if (g.GetComponent<Entity>() != null) {
