@@ -101,15 +101,15 @@ public class BannerChartboost : MonoBehaviour {
 		if (DebugMenu.mode == DebugMenu.Mode.Publi) {
 
 			#if UNITY_IOS || UNITY_ANDROID
-			if (firs) {
-				firs = false;
-				rew = videoDisponible;
+			if (first) {
+				first = false;
+				rewardedReady = videoDisponible;
 			}
 			GUI.Label(new Rect(0, Screen.height * py, Screen.width / 5, Screen.height * 0.025f), "CHARTBOOST");
 			py += 0.025f;
-			if (GUI.Button(new Rect(0, Screen.height * py, Screen.width / 5, Screen.width / 5), "Cache video\n" + rew.ToString())) {
+			if (GUI.Button(new Rect(0, Screen.height * py, Screen.width / 5, Screen.width / 5), "Cache video\n" + rewardedReady.ToString())) {
 				Chartboost.cacheRewardedVideo(ChartboostSDK.CBLocation.Default);
-				rew = ChartboostSDK.Chartboost.hasRewardedVideo(ChartboostSDK.CBLocation.Default);
+				rewardedReady = ChartboostSDK.Chartboost.hasRewardedVideo(ChartboostSDK.CBLocation.Default);
 			}
 			
 			px += 0.2f;
@@ -122,7 +122,7 @@ public class BannerChartboost : MonoBehaviour {
 	}
 
 
-private			bool firs = true;
+private			bool first = true;
 
-private			bool rew;
+private			bool rewardedReady;
 }
