@@ -22,32 +22,31 @@ public static class PetStats
 
 	private static int GetPetCount()
 	{
-		int num = 0;
-		int[] array = PetStats.petState;
-		for (int i = 0; i < array.Length; i++)
+		int count = 0;
+		int[] states = PetStats.petState;
+		for (int i = 0; i < states.Length; i++)
 		{
-			if (array[i] > 0)
+			if (states[i] > 0)
 			{
-				num++;
+				count++;
 			}
 		}
-		return num;
+		return count;
 	}
 
 	public static int[] GetAvailablePets()
 	{
-		int[] array = new int[PetStats.GetPetCount()];
-		int num = 0;
-		for (int i = 0; i < 8; i++)
+		int[] pets = new int[PetStats.GetPetCount()];
+		int count = 0;
+		for (int i = 0; i < PetStats.petNum; i++)
 		{
-			int num2 = PetStats.petState[i];
-			if (num2 != 0)
+			if (PetStats.petState[i] != 0)
 			{
-				array[num] = i;
-				num++;
+				pets[count] = i;
+				count++;
 			}
 		}
-		return array;
+		return pets;
 	}
 
 	public static int[] GetPinataPets()
@@ -65,27 +64,26 @@ public static class PetStats
 
 	public static int[] GetBlockedPets()
 	{
-		int[] array = new int[8 - PetStats.GetPetCount()];
-		int num = 0;
-		for (int i = 0; i < 8; i++)
+		int[] pets = new int[PetStats.petNum - PetStats.GetPetCount()];
+		int count = 0;
+		for (int i = 0; i < PetStats.petNum; i++)
 		{
-			int num2 = PetStats.petState[i];
-			if (num2 == 0)
+			if (PetStats.petState[i] == 0)
 			{
-				array[num] = i;
-				num++;
+				pets[count] = i;
+				count++;
 			}
 		}
-		return array;
+		return pets;
 	}
 
 	public static void OpenEgg(int _index)
 	{
-		int num = PetStats.GetAvailablePets().Length;
+		int petsBefore = PetStats.GetAvailablePets().Length;
 		PetStats.petState[_index] = 1;
 		SPlayerPrefs.SetInt("pet" + _index.ToString(), 1);
 		PetStats.CheckNotification();
-		if (num == 0)
+		if (petsBefore == 0)
 		{
 			PetStats.pet = _index;
 		}
@@ -98,12 +96,12 @@ public static class PetStats
 
 	public static void Collect(int _index)
 	{
-		int num = PetStats.NowSeconds();
-		if (PetStats.PetAvailable(_index) && num - PetStats.GetPetTime(_index) >= PetStats.GetRewardTime(_index))
+		int now = PetStats.NowSeconds();
+		if (PetStats.PetAvailable(_index) && now - PetStats.GetPetTime(_index) >= PetStats.GetRewardTime(_index))
 		{
-			int num2 = PetStats.NowSeconds();
-			SPlayerPrefs.SetInt("pet" + _index.ToString(), num2);
-			PetStats.petState[_index] = num2;
+			int collectTime = PetStats.NowSeconds();
+			SPlayerPrefs.SetInt("pet" + _index.ToString(), collectTime);
+			PetStats.petState[_index] = collectTime;
 			PetStats.GiveReward(_index);
 		}
 		PetStats.CheckNotification();
@@ -111,15 +109,15 @@ public static class PetStats
 
 	public static int GetCollectableCount()
 	{
-		int num = 0;
-		for (int i = 0; i < 8; i++)
+		int count = 0;
+		for (int i = 0; i < PetStats.petNum; i++)
 		{
 			if (PetStats.CollectAvailable(i))
 			{
-				num++;
+				count++;
 			}
 		}
-		return num;
+		return count;
 	}
 
 	private static void GiveReward(int _index)
@@ -255,22 +253,22 @@ public static class PetStats
 
 	public static bool CollectAvailable(int _index)
 	{
-		bool result = false;
+		bool available = false;
 		if (PetStats.PetAvailable(_index))
 		{
 			int petTime = PetStats.GetPetTime(_index);
-			int num = PetStats.NowSeconds();
-			if (num - petTime >= PetStats.GetRewardTime(_index))
+			int now = PetStats.NowSeconds();
+			if (now - petTime >= PetStats.GetRewardTime(_index))
 			{
-				result = true;
+				available = true;
 			}
 		}
-		return result;
+		return available;
 	}
 
 	public static void SaveColors()
 	{
-		for (int i = 0; i < 8; i++)
+		for (int i = 0; i < PetStats.petNum; i++)
 		{
 			SPlayerPrefs.SetInt("petC" + i.ToString(), PetStats.petColor[i]);
 		}
@@ -278,14 +276,12 @@ public static class PetStats
 
 	public static void Initialize()
 	{
-		PetStats.petState = new int[8];
-		PetStats.petColor = new int[8];
-		for (int i = 0; i < 8; i++)
+		PetStats.petState = new int[PetStats.petNum];
+		PetStats.petColor = new int[PetStats.petNum];
+		for (int i = 0; i < PetStats.petNum; i++)
 		{
-			int @int = SPlayerPrefs.GetInt("pet" + i.ToString(), 0);
-			PetStats.petState[i] = @int;
-			int int2 = SPlayerPrefs.GetInt("petC" + i.ToString(), 0);
-			PetStats.petColor[i] = int2;
+			PetStats.petState[i] = SPlayerPrefs.GetInt("pet" + i.ToString(), 0);
+			PetStats.petColor[i] = SPlayerPrefs.GetInt("petC" + i.ToString(), 0);
 		}
 		PetStats.m_pet = SPlayerPrefs.GetInt("pet", -1);
 		PetStats.currentNotifId = SPlayerPrefs.GetInt("currentPetNotif", -1);
@@ -299,22 +295,22 @@ public static class PetStats
 
 	public static int GetNext()
 	{
-		int result = -1;
-		int num = int.MaxValue;
-		int num2 = PetStats.NowSeconds();
-		foreach (int num3 in PetStats.GetAvailablePets())
+		int nextPet = -1;
+		int shortestWait = int.MaxValue;
+		int now = PetStats.NowSeconds();
+		foreach (int petIndex in PetStats.GetAvailablePets())
 		{
-			if (num2 - PetStats.GetPetTime(num3) < PetStats.GetRewardTime(num3))
+			if (now - PetStats.GetPetTime(petIndex) < PetStats.GetRewardTime(petIndex))
 			{
-				int num4 = PetStats.GetRewardTime(num3) - (PetStats.NowSeconds() - PetStats.GetPetTime(num3));
-				if (num4 > 0 && num > num4)
+				int wait = PetStats.GetRewardTime(petIndex) - (PetStats.NowSeconds() - PetStats.GetPetTime(petIndex));
+				if (wait > 0 && shortestWait > wait)
 				{
-					result = num3;
-					num = num4;
+					nextPet = petIndex;
+					shortestWait = wait;
 				}
 			}
 		}
-		return result;
+		return nextPet;
 	}
 
 	public static void CheckNotification()
@@ -328,30 +324,28 @@ public static class PetStats
 
 	public static int GetPetNumberMission()
 	{
-		int[] availablePets = PetStats.GetAvailablePets();
-		int num = availablePets.Length;
+		int count = PetStats.GetAvailablePets().Length;
 		if (PetStats.PetAvailable(6))
 		{
-			num--;
+			count--;
 		}
-		return num;
+		return count;
 	}
 
 	private static int MakeNotification(int _index)
 	{
-		int num = _index;
 		int rewardTime = PetStats.GetRewardTime(_index);
-		int num2 = rewardTime - (PetStats.NowSeconds() - PetStats.GetPetTime(_index));
-		AndroidNotificationBuilder notif = new AndroidNotificationBuilder(num, Localization.GetText(268, false), Localization.GetText(269, false), num2);
+		int secondsLeft = rewardTime - (PetStats.NowSeconds() - PetStats.GetPetTime(_index));
+		AndroidNotificationBuilder notif = new AndroidNotificationBuilder(_index, Localization.GetText(268, false), Localization.GetText(269, false), secondsLeft);
 		notif.SetIconName("heart");
 		notif.SetLargeIcon("heart");
 		notif.SetSilentNotification();
 		SA_Singleton<AndroidNotificationManager>.instance.ScheduleLocalNotification(notif);
-		PetStats.currentNotifId = num;
-		PetStats.currentNotifTime = num2 + PetStats.NowSeconds();
-		SPlayerPrefs.SetInt("currentPetNotif", num);
+		PetStats.currentNotifId = _index;
+		PetStats.currentNotifTime = secondsLeft + PetStats.NowSeconds();
+		SPlayerPrefs.SetInt("currentPetNotif", _index);
 		SPlayerPrefs.SetInt("currentPetNotifT", PetStats.currentNotifTime);
-		return num;
+		return _index;
 	}
 
 	public const int maxColors = 10;
