@@ -69,42 +69,42 @@ public class Pet : MonoBehaviour
 		this.index = sindex;
 		if (this.index != 0)
 		{
-			this.offset = UnityEngine.Random.Range(0f, 3.14159274f);
+			this.offset = UnityEngine.Random.Range(0f, Mathf.PI);
 			this.offsetY = UnityEngine.Random.Range(0f, 1f);
 			this.speed += UnityEngine.Random.Range(-40f, 40f);
 		}
 		pets.Add(this);
-		int pIndex = PetStats.pet;
+		int pick = PetStats.pet;
 		int[] availablePets = PetStats.GetAvailablePets();
-		List<int> list = new List<int>();
-		foreach (int num in availablePets)
+		List<int> freePets = new List<int>();
+		foreach (int petIndex in availablePets)
 		{
-			bool flag = true;
+			bool free = true;
 			foreach (Pet pet in pets)
 			{
-				if (pet != this && pet.pIndex == num)
+				if (pet != this && pet.pIndex == petIndex)
 				{
-					flag = false;
+					free = false;
 				}
 			}
-			if (flag)
+			if (free)
 			{
-				list.Add(num);
+				freePets.Add(petIndex);
 			}
 		}
-		if (this.index != 0 && list.Count == 0)
+		if (this.index != 0 && freePets.Count == 0)
 		{
 			pets.Remove(this);
 			UnityEngine.Object.Destroy(base.gameObject);
 			return;
 		}
-		else if (list.Count > 0)
+		else if (freePets.Count > 0)
 		{
-			pIndex = list[UnityEngine.Random.Range(0, list.Count)];
+			pick = freePets[UnityEngine.Random.Range(0, freePets.Count)];
 		}
-		int num2 = (this.index != 0) ? pIndex : PetStats.pet;
-		this.pIndex = num2;
-		base.GetComponent<SpriteRenderer>().sprite = this.possiblePets[num2];
+		int chosen = (this.index != 0) ? pick : PetStats.pet;
+		this.pIndex = chosen;
+		base.GetComponent<SpriteRenderer>().sprite = this.possiblePets[chosen];
 	}
 
 	private void FixedUpdate()
@@ -113,17 +113,16 @@ public class Pet : MonoBehaviour
 		{
 			base.transform.localScale = new Vector3((this.force <= 0f) ? -1f : 1f, 1f, 1f);
 		}
-		float num = base.transform.position.y;
+		float targetY = base.transform.position.y;
 		if (Control.instance.player != null)
 		{
-			num = Control.instance.player.transform.position.y - 1.05f;
+			targetY = Control.instance.player.transform.position.y - 1.05f;
 		}
-		Vector3 vector = new Vector3(base.transform.position.x, Mathf.Lerp(base.transform.position.y, num, Time.fixedDeltaTime * 2f), base.transform.position.z);
-		Vector3 a = vector + new Vector3(this.force, this.offsetY + Mathf.Sin(this.offset + Time.realtimeSinceStartup * 2f) * 0.25f, 0f) * Time.fixedDeltaTime;
-		base.transform.position = a;
-		if (Control.instance.player != null && Mathf.Abs(Control.instance.player.transform.position.x + (float)this.index - base.transform.position.x) > this.range)
+		Vector3 followed = new Vector3(base.transform.position.x, Mathf.Lerp(base.transform.position.y, targetY, Time.fixedDeltaTime * 2f), base.transform.position.z);
+		base.transform.position = followed + new Vector3(this.force, this.offsetY + Mathf.Sin(this.offset + Time.realtimeSinceStartup * 2f) * 0.25f, 0f) * Time.fixedDeltaTime;
+		if (Control.instance.player != null && Mathf.Abs(Control.instance.player.transform.position.x + this.index - base.transform.position.x) > this.range)
 		{
-			this.force = (Control.instance.player.transform.position.x + (float)this.index - base.transform.position.x) * this.speed * Time.fixedDeltaTime;
+			this.force = (Control.instance.player.transform.position.x + this.index - base.transform.position.x) * this.speed * Time.fixedDeltaTime;
 		}
 		this.force = Mathf.Lerp(this.force, 0f, Time.fixedDeltaTime * 2f);
 	}
