@@ -7,8 +7,8 @@ public class PetHome : MonoBehaviour {
 	public void Colorize(){
 		if (PetStats.pet != -1){
 			int color = PetStats.petColor[PetStats.pet];
-			float s = (float)color / 10.0f;
-			GetComponent<SpriteRenderer>().material.SetFloat ("_HueShift" , s);
+			float hueShift = (float)color / PetStats.maxColors;
+			GetComponent<SpriteRenderer>().material.SetFloat ("_HueShift" , hueShift);
 		}
 		
 	}
@@ -23,7 +23,7 @@ public class PetHome : MonoBehaviour {
 	public void OnMouseUpAsButton(){
 		if (PetStats.pet != -1){
 			int color = PetStats.petColor[PetStats.pet];
-			color = (color +1) % 10;
+			color = (color +1) % PetStats.maxColors;
 			PetStats.petColor[PetStats.pet] = color;
 			PetStats.SaveColors();
 			Colorize();
