@@ -169,7 +169,7 @@ public class Pinata : MonoBehaviour
 
     public void Buy()
     {
-        if (Stats.feathers >= 5)
+        if (Stats.feathers >= price)
         {
             StoreGeneral.instance.pinata.transform.Find("confirm_button").gameObject.SetActive(true);
         }
@@ -181,10 +181,10 @@ public class Pinata : MonoBehaviour
 
     public void Confirm()
     {
-        if (Stats.feathers >= 5)
+        if (Stats.feathers >= price)
         {
             Audio.instance.Play(Audio.Clips.ButtonBuy, 1, 0);
-            Stats.AddFeathers(-5);
+            Stats.AddFeathers(-price);
             Stats.AddPinata(1);
 
             MissionManagement.extraPinatas++;
@@ -480,9 +480,9 @@ public class Pinata : MonoBehaviour
 
         Vector2 vel = (transform.position - _position).normalized * -1;
         int totalOri = Mathf.FloorToInt(selStars / Random.Range(8f, 15f));
-        int rand = Random.Range(0f, 1f) < 0.05f ? 1 : 0;
+        int feathers = Random.Range(0f, 1f) < 0.05f ? 1 : 0;
 
-        GameObject[] _items = ChooseItems(totalOri, rand);
+        GameObject[] _items = ChooseItems(totalOri, feathers);
 
         // Instanciar os itens
         for (int i = 0; i < _items.Length; i++)
