@@ -162,7 +162,7 @@ public class Meemocean : MonoBehaviour
         bool invert = UnityEngine.Random.value < 0.5f;
 
         GameObject g = new GameObject();
-        float f = UnityEngine.Random.value;
+        float depth = UnityEngine.Random.value;
         float x = invert ? bc1.position.x : bc2.position.x;
 
         if (rand)
@@ -172,13 +172,13 @@ public class Meemocean : MonoBehaviour
 
         g.transform.position = new Vector3(x, UnityEngine.Random.Range(bc1.position.y, bc2.position.y), bc1.position.z);
         g.AddComponent<SpriteRenderer>().sprite = meemoProps[UnityEngine.Random.Range(0, meemoProps.Length)];
-        g.GetComponent<SpriteRenderer>().color = Color.Lerp(colorFront, colorBack, f);
+        g.GetComponent<SpriteRenderer>().color = Color.Lerp(colorFront, colorBack, depth);
 
         g.GetComponent<SpriteRenderer>().sortingLayerName = "Background";
 
-        g.GetComponent<SpriteRenderer>().sortingOrder = Mathf.RoundToInt((1f - f) * 100f);
-        float n = Mathf.Lerp(2f, 0.5f, f);
-        g.transform.localScale = new Vector3(n * (invert ? 1f : -1f), n, n);
+        g.GetComponent<SpriteRenderer>().sortingOrder = Mathf.RoundToInt((1f - depth) * 100f);
+        float scale = Mathf.Lerp(2f, 0.5f, depth);
+        g.transform.localScale = new Vector3(scale * (invert ? 1f : -1f), scale, scale);
         g.transform.parent = transform;
         meemoInstances.Add(g);
     }
@@ -201,7 +201,7 @@ public class Meemocean : MonoBehaviour
 
                 this.beacons.Add(newPosition.transform);
 
-                if (meemos.Count < 8)
+                if (meemos.Count < PetStats.petNum)
                 {
                     meemos.Add(t.GetComponent<MeemoSwim>());
                 }
@@ -225,7 +225,7 @@ public class Meemocean : MonoBehaviour
         {
             this.poses[i] = -1;
         }
-        for (int i = 0; i < 8; i++)
+        for (int i = 0; i < PetStats.petNum; i++)
         {
             if (PetStats.PetAvailable(i))
             {
@@ -234,10 +234,10 @@ public class Meemocean : MonoBehaviour
                 this.meemos[i].transform.position = p.position;
                 this.meemos[i].transform.rotation = p.rotation;
 
-                float n = UnityEngine.Random.Range(3.85f, 5f);
+                float scale = UnityEngine.Random.Range(3.85f, 5f);
 
-                this.meemos[i].transform.localScale = new Vector3(UnityEngine.Random.value < 0.5f ? -1f : 1f, 1f, 1f) * n;
-                this.meemos[i].GetComponent<SpriteRenderer>().sortingOrder = Mathf.FloorToInt(n * 100f);
+                this.meemos[i].transform.localScale = new Vector3(UnityEngine.Random.value < 0.5f ? -1f : 1f, 1f, 1f) * scale;
+                this.meemos[i].GetComponent<SpriteRenderer>().sortingOrder = Mathf.FloorToInt(scale * 100f);
             }
             else
             {
@@ -248,12 +248,12 @@ public class Meemocean : MonoBehaviour
     public Transform GetPosition(int _pick)
     {
         int prevPos = -1;
-        List<int> av = new List<int>();
+        List<int> freeSlots = new List<int>();
         for (int i = 0; i < poses.Length; i++)
         {
             if (poses[i] == -1)
             {
-                av.Add(i);
+                freeSlots.Add(i);
             }
             if (poses[i] == _pick)
             {
@@ -264,7 +264,7 @@ public class Meemocean : MonoBehaviour
         {
             poses[prevPos] = -1;
         }
-        int picked = av[UnityEngine.Random.Range(0, av.Count)];
+        int picked = freeSlots[UnityEngine.Random.Range(0, freeSlots.Count)];
         poses[picked] = _pick;
         this.meemos[_pick].node = beacons[picked];
 
