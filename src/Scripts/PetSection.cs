@@ -125,10 +125,9 @@ public class PetSection : Section
 	{
 		transform.Find("info").gameObject.SetActive(true);
 
-		int i = (int)_pet;
-		index = i;
+		index = (int)_pet;
 
-		for(int j = 0; j < 8; j++)
+		for(int j = 0; j < PetStats.petNum; j++)
 		{
 			transform.Find("info/avatar_" + j).gameObject.SetActive(j == (int)_pet);
 		}
