@@ -4,12 +4,12 @@ public class RateMePopup : Section {
 
 	public override void Show()
 	{
-		int num = PlayerPrefs.GetInt("numRate", 0);
-		if(num >= 0)
+		int timesAsked = PlayerPrefs.GetInt("numRate", 0);
+		if(timesAsked >= 0)
 		{
-			num++;
-			PlayerPrefs.SetInt("numRate", num);
-			if(num >= 3)
+			timesAsked++;
+			PlayerPrefs.SetInt("numRate", timesAsked);
+			if(timesAsked >= 3)
 			{
 				PlayerPrefs.SetInt("numRate", 0);
 				gameObject.SetActive(true);
