@@ -206,9 +206,9 @@ public class Control : MonoBehaviour
     {
         get
         {
-            float deltaTime = 0.5f;
-            float step1Speed = speedBase + Mathf.Clamp(instance.speedTier - 1, 0, 4) * deltaTime;
-            float step2Speed = speedBase + instance.speedTier * deltaTime;
+            float tierStep = 0.5f;
+            float step1Speed = speedBase + Mathf.Clamp(instance.speedTier - 1, 0, tierMax) * tierStep;
+            float step2Speed = speedBase + instance.speedTier * tierStep;
             float finalSpeed = Mathf.Lerp(step1Speed, step2Speed, instance.speedIncr);
             float recSpeed = Mathf.Lerp(speedBase, finalSpeed, 1 - recovery / maxrecovery);
             return Mathf.Clamp(recSpeed - speedHit, speedBase, speedMax);
@@ -249,8 +249,7 @@ public class Control : MonoBehaviour
         {
             float meters = Skills.GetInitialDashDistance();
             float maxSpeedTime = Mathf.Lerp(3, maxrecovery, Skills.SkillProgress(Skills.Skill.StartDash));
-            float speed = meters / maxSpeedTime / 20;
-            return speed;
+            return meters / maxSpeedTime / 20;
         }
     }
 
@@ -260,8 +259,7 @@ public class Control : MonoBehaviour
         {
             float meters = Skills.GetFinalDashDistance();
             float maxSpeedTime = Mathf.Lerp(3, maxrecovery, Skills.SkillProgress(Skills.Skill.FinalDash));
-            float speed = meters / maxSpeedTime / 20;
-            return speed;
+            return meters / maxSpeedTime / 20;
         }
     }
 
@@ -563,11 +561,11 @@ public class Control : MonoBehaviour
         {
             player.transform.Find("graph").GetComponent<SpriteRenderer>().sprite =
                 states[(int)Home.character];
-            Color cc = colors[(int)Home.character];
-            Color wingscc = wingColors[(int)Home.character];
-            DashEffect.instance.color = cc;
-            player.transform.Find("graph/wing1").GetComponent<SpriteRenderer>().color = wingscc;
-            player.transform.Find("graph/wing2").GetComponent<SpriteRenderer>().color = wingscc;
+            Color characterColor = colors[(int)Home.character];
+            Color wingColor = wingColors[(int)Home.character];
+            DashEffect.instance.color = characterColor;
+            player.transform.Find("graph/wing1").GetComponent<SpriteRenderer>().color = wingColor;
+            player.transform.Find("graph/wing2").GetComponent<SpriteRenderer>().color = wingColor;
             player.transform.Find("graph/wing1").localPosition = new Vector3(wingPositionsH[(int)Home.character], wingPositions[(int)Home.character]);
             player.transform.Find("graph/wing2").localPosition = new Vector3(wingPositionsH[(int)Home.character] * -1, wingPositions[(int)Home.character]);
             for (int c = 0; c < 7; c++)
@@ -998,11 +996,11 @@ public class Control : MonoBehaviour
                     }
                 }
             }
-            Color col = StoreGeneral.instance.transform.Find("fade").GetComponent<Image>().color;
-            col.a = 1;
-            Color cola = col;
-            cola.a = 0;
-            GameObject.Find("fade").GetComponent<Image>().color = Color.Lerp(col, cola, globalMult);
+            Color opaque = StoreGeneral.instance.transform.Find("fade").GetComponent<Image>().color;
+            opaque.a = 1;
+            Color transparent = opaque;
+            transparent.a = 0;
+            GameObject.Find("fade").GetComponent<Image>().color = Color.Lerp(opaque, transparent, globalMult);
             if (transitionTime <= 0)
             {
                 onTransition = false;
@@ -1118,10 +1116,10 @@ public class Control : MonoBehaviour
                 player.transform.Find("graph").localPosition += gOffsetForce * Time.fixedDeltaTime;
             }
             float[] positions = new float[3];
-            float tt = (limit * 2f) / positions.Length;
+            float laneWidth = (limit * 2f) / positions.Length;
             for (int c = 0; c < positions.Length; c++)
             {
-                positions[c] = (limit * 2f / -2f) + tt * (c + 0.5f);
+                positions[c] = (limit * 2f / -2f) + laneWidth * (c + 0.5f);
             }
             if (scheme == Scheme.Tilt)
             {
@@ -1152,24 +1150,24 @@ public class Control : MonoBehaviour
                 {
                     if (player.transform.position.x > 0)
                     {
-                        pos = positions[2] + tt;
+                        pos = positions[2] + laneWidth;
                     }
                 }
                 if (currentTarget == 2 && prevTarget == 0)
                 {
                     if (player.transform.position.x < 0)
                     {
-                        pos = positions[0] - tt;
+                        pos = positions[0] - laneWidth;
                     }
                 }
                 float target0 = pos;
                 if ((currentTarget > prevTarget && (prevTarget != 0 || currentTarget != 2)) || (prevTarget == 2 && currentTarget == 0))
                 {
-                    target0 = pos - (tt);
+                    target0 = pos - (laneWidth);
                 }
                 else
                 {
-                    target0 = pos + tt;
+                    target0 = pos + laneWidth;
                 }
 
                 moveAnim = Mathf.Clamp(moveAnim - Time.fixedDeltaTime, 0, float.MaxValue);
@@ -1214,8 +1212,7 @@ public class Control : MonoBehaviour
 
     public static Quaternion GetRotation(float _incl, Vector3 _position)
     {
-        Quaternion qrot = Quaternion.Euler(0, Mathf.Lerp(20f, -20f, _incl + 0.5f), Mathf.Lerp(5f, -5f, _incl + 0.5f));
-        return qrot;
+        return Quaternion.Euler(0, Mathf.Lerp(20f, -20f, _incl + 0.5f), Mathf.Lerp(5f, -5f, _incl + 0.5f));
     }
 
     public void PickupSoul(int _total = 1)
@@ -1420,8 +1417,8 @@ public class Control : MonoBehaviour
                 }
             }
         }
-        var daroPixels = GetCm((drag - Input.mousePosition).magnitude);
-        if (onDrag && Input.GetMouseButton(0) && daroPixels > .5f)
+        var dragCm = GetCm((drag - Input.mousePosition).magnitude);
+        if (onDrag && Input.GetMouseButton(0) && dragCm > .5f)
         {
             EndDrag();
         }
