@@ -152,7 +152,7 @@ public class Flow : MonoBehaviour {
 			    string name = wave[i];
                 if (name != "" && name != "soul") {
                     if (Control.instance.pufTime > 0) name = "puf";
-				    PoolMaster.Spawn("Entities", name, new Vector3(GetPos(i), 9f + extra * Control.speed), Quaternion.identity);
+				    PoolMaster.Spawn("Entities", name, new Vector3(GetPos(i), spawnheight + extra * Control.speed), Quaternion.identity);
                 }
 			}
 		}
@@ -161,7 +161,7 @@ public class Flow : MonoBehaviour {
         for (int i = 0; i < _wave.Length; i++) {
              string name = _wave[i];
              if (name != null && name.Length > 0)
-                PoolMaster.Spawn("Entities", name, new Vector3(GetPos(i), 9f), Quaternion.identity);
+                PoolMaster.Spawn("Entities", name, new Vector3(GetPos(i), spawnheight), Quaternion.identity);
 	    }
     }
 
@@ -326,7 +326,7 @@ public class Flow : MonoBehaviour {
 			if (streak > 0) {
 				string name = streakSoul;
 				float extra = Random.value;
-				GameObject newSoul = PoolMaster.SpawnReference("Entities", name, new Vector3(_pos, 9f + _correction * Control.speed), Quaternion.identity);
+				GameObject newSoul = PoolMaster.SpawnReference("Entities", name, new Vector3(_pos, spawnheight + _correction * Control.speed), Quaternion.identity);
 				newSoul.GetComponent<Soul>().streak = currentStreak;
 				currentSouls.Add(newSoul);
 			}
@@ -342,7 +342,6 @@ public class Flow : MonoBehaviour {
 					if (current == 2 || heat[2] >= 2) {
                         spawned = true;
 						lastWall = 0;
-						GameObject[] bricks = new GameObject[5];
 						heat[0] = -3;
 						heat[1] = -3;
 						heat[2] = -3;
@@ -356,7 +355,7 @@ public class Flow : MonoBehaviour {
         return spawned;
 	}
     public void DoWall() {
-        float y = 9;
+        float y = spawnheight;
 
         float width = Control.limit * 2 / 4;
         string prefab = "brick";
@@ -398,7 +397,7 @@ public class Flow : MonoBehaviour {
 	bool b3_dir = false;
 	bool b2_dir = false;
     int b2_change = 3;
-	int rs_num = 0;
+	int lastSoulIndex = 0;
 	public void HandleBonus(){
 		float deltaTime = Time.fixedDeltaTime;
 		nextStep -= deltaTime * Control.globalMult * Control.speedProp * Control.speedMult;
@@ -415,7 +414,7 @@ public class Flow : MonoBehaviour {
 			first = false;
 			for (int i = 0; i < wave.Length; i++) {
                 if (wave[i] != "")
-				    PoolMaster.Spawn("Entities", wave[i], new Vector3(GetBonusLocation(i), 9f + extra * Control.speed), Quaternion.identity);
+				    PoolMaster.Spawn("Entities", wave[i], new Vector3(GetBonusLocation(i), spawnheight + extra * Control.speed), Quaternion.identity);
 			}
 		}
 	}
@@ -497,10 +496,9 @@ public class Flow : MonoBehaviour {
 	}
 	string GetRandomSoul() {
         string[] souls = new string[] { "soul", "soul", "soul", "soul", "soul", "soul2", "soul2", "soul2", "soul2", "soul2", "soul3", "soul3", "soul3", "soul3", "demonsoul", "demonsoul", "goldensoul", "demonsoul", "demonsoul", "soul3", "soul3", "soul3", "soul2", "soul2", "soul2", "soul2", "soul", "soul", "soul", "soul", "soul" };
-		int ran = 0;
-		ran = (rs_num + 1) % souls.Length;
-		rs_num = ran;
-		return souls[ran];
+		int index = (lastSoulIndex + 1) % souls.Length;
+		lastSoulIndex = index;
+		return souls[index];
 	}
 	public static float GetPos(int _index) {
 		float totalWidth = Control.limit * 2;
@@ -532,11 +530,11 @@ public class Flow : MonoBehaviour {
 		return final;
 	}
 	float GetBonusLocation(int _pos) {
-		float leftre = GetPos(0);
-		float rightre = GetPos(2);
-		float diff = rightre - leftre;
+		float left = GetPos(0);
+		float right = GetPos(2);
+		float diff = right - left;
 		float posWidth = diff / (7 - 1);
-		return leftre + posWidth * _pos;
+		return left + posWidth * _pos;
 	}
     void MakePortal() {
         float floorHeight = 9;
@@ -573,8 +571,8 @@ public class Flow : MonoBehaviour {
 					bool doAny = Random.Range(0f, 1f) < 0.5f || mostHeatIndices.Count == 0;
                     if ((LevelSystem.instance.greenFire && LevelSystem.instance.greenFireCount < 3) || (LevelSystem.instance.luci && LevelSystem.instance.luciCount < 3)) doAny = false;
 					if (doAny) {
-						int num = allExceptCurrent[Random.Range(0, allExceptCurrent.Count)];
-						_wave[num] = GetRandomEnemy(num);
+						int lane = allExceptCurrent[Random.Range(0, allExceptCurrent.Count)];
+						_wave[lane] = GetRandomEnemy(lane);
 					} else {
 						Brick(ref _wave);
 					}
@@ -602,20 +600,20 @@ public class Flow : MonoBehaviour {
 				for (int i = 0; i < Mathf.Min(numToPlant, candidates.Count); i++) {
 					toAdd++;
 					int pick = Random.Range(i, candidates.Count);
-					int num = candidates[pick];
+					int lane = candidates[pick];
 					candidates[pick] = candidates[i];
-					_wave[num] = (Random.value < Mathf.Clamp(difficulty / 15f, 0f, 1f) ? "megabrick" : "brick");
-					heat[num] = -2;
+					_wave[lane] = (Random.value < Mathf.Clamp(difficulty / 15f, 0f, 1f) ? "megabrick" : "brick");
+					heat[lane] = -2;
 				}
 			} else {
 				int numToPlant = 1 + (Random.value < difficulty / 5f ? 1 : 0);
 				for (int i = 0; i < Mathf.Min(numToPlant, candidates.Count); i++) {
 					toAdd++;
 					int pick = Random.Range(i, candidates.Count);
-					int num = candidates[pick];
+					int lane = candidates[pick];
 					candidates[pick] = candidates[i];
-					_wave[num] = "brick";
-					heat[num] = -2;
+					_wave[lane] = "brick";
+					heat[lane] = -2;
 				}
 			}
 		}
@@ -630,15 +628,15 @@ public class Flow : MonoBehaviour {
 				if (heat[i] > 2) candidates.Add(i);
 			}
 			if (candidates.Count > 0) {
-				int num = Random.Range(0, candidates.Count);
-				_wave[candidates[num]] = "megabrick";
-				heat[candidates[num]] = -2;
+				int pick = Random.Range(0, candidates.Count);
+				_wave[candidates[pick]] = "megabrick";
+				heat[candidates[pick]] = -2;
 				if (LevelSystem.instance.metros >= 3000f) {
-					candidates.RemoveAt(num);
+					candidates.RemoveAt(pick);
 					if (Random.value < Mathf.Clamp(difficulty / 10f, 0f, 0.8f) && candidates.Count > 0) {
-						int num2 = Random.Range(0, candidates.Count);
-						_wave[candidates[num2]] = "megabrick";
-						heat[candidates[num2]] = -2;
+						int secondPick = Random.Range(0, candidates.Count);
+						_wave[candidates[secondPick]] = "megabrick";
+						heat[candidates[secondPick]] = -2;
 					}
 				}
 
@@ -656,9 +654,9 @@ public class Flow : MonoBehaviour {
 				if (heat[i] > 2) candidates.Add(i);
 			}
 			if (candidates.Count > 0) {
-				int num = Random.Range(0, candidates.Count);
-				_wave[candidates[num]] = "megaspringbrick";
-				heat[candidates[num]] = -2;
+				int pick = Random.Range(0, candidates.Count);
+				_wave[candidates[pick]] = "megaspringbrick";
+				heat[candidates[pick]] = -2;
 				
 				return true;
 			}
@@ -674,9 +672,9 @@ public class Flow : MonoBehaviour {
 				if (heat[i] > 0) candidates.Add(i);
 			}
 			if (candidates.Count > 0) {
-				int num = candidates[Random.Range(0, candidates.Count)];
-				_wave[num] = "springbrick";
-				heat[num] = -2;
+				int lane = candidates[Random.Range(0, candidates.Count)];
+				_wave[lane] = "springbrick";
+				heat[lane] = -2;
 				
 				return true;
 			}
@@ -694,9 +692,9 @@ public class Flow : MonoBehaviour {
 						if (heat[i] > 2) candidates.Add(i);
 					}
 					if (candidates.Count > 0) {
-						int num = candidates[Random.Range(0, candidates.Count)];
-						_wave[num] = "firebrick";
-						heat[num] = -3;
+						int lane = candidates[Random.Range(0, candidates.Count)];
+						_wave[lane] = "firebrick";
+						heat[lane] = -3;
 						
 						return true;
 					}
