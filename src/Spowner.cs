@@ -76,16 +76,16 @@ public class Spowner : MonoBehaviour
 	private float lastPowerup = 0;
 
 	private bool IsSoul(GameObject _go){
-		bool retval = false;
-		retval = retval || (_go == soul);
-		retval = retval || (_go == soul2);
-		retval = retval || (_go == soul3);
-		retval = retval || (_go == pinata);
-		retval = retval || (_go == feather);
+		bool isSoul = false;
+		isSoul = isSoul || (_go == soul);
+		isSoul = isSoul || (_go == soul2);
+		isSoul = isSoul || (_go == soul3);
+		isSoul = isSoul || (_go == pinata);
+		isSoul = isSoul || (_go == feather);
 		foreach(GameObject g in powerups){
-			retval = retval || (_go == g);
+			isSoul = isSoul || (_go == g);
 		}
-		return retval;
+		return isSoul;
 	}
 
 	public GameObject[] SpawnWave(GameObject[] _wave){
@@ -136,23 +136,23 @@ public class Spowner : MonoBehaviour
 
 		int selectedOption = Random.Range(0,optionCount);
 
-		int soulTime = lastSoul;
+		int soulSlot = lastSoul;
 		if(soulOffset == 0){
-			soulTime += jumpOptions[selectedOption];
-			if(soulTime < 0){
-				soulTime = slots-1;
+			soulSlot += jumpOptions[selectedOption];
+			if(soulSlot < 0){
+				soulSlot = slots-1;
 				jumpCD += 5;
-			}else if(soulTime >= slots){
-				soulTime = 0;
+			}else if(soulSlot >= slots){
+				soulSlot = 0;
 				jumpCD += 5;
 			}
-			if(soulTime != lastSoul){
+			if(soulSlot != lastSoul){
 				soulOffset = selectedOption == 0? .5f:-.5f;
 			}
 		}else{
 			soulOffset = 0;
 		}
-		lastSoul = soulTime;
+		lastSoul = soulSlot;
 		return lastSoul;
 	}
 
@@ -437,17 +437,17 @@ public class Spowner : MonoBehaviour
 
 			if(lastPowerup > Skills.GetPowerupDistance()){
 				
-				int soul2 = Random.Range(0,slots);
-				w[soul2] = powerups[Random.Range(0,powerups.Length)];
+				int slot = Random.Range(0,slots);
+				w[slot] = powerups[Random.Range(0,powerups.Length)];
 				lastPowerup = Random.Range(-100f, 100f);
 			}
 			if(Random.Range(0f,1f) < 0.05f){
-				int soul2 = Random.Range(0,slots);
-				w[soul2] = pinata;
+				int slot = Random.Range(0,slots);
+				w[slot] = pinata;
 			}
 			if(Random.Range(0f,1f) < 0.002f){
-				int soul2 = Random.Range(0,slots);
-				w[soul2] = feather;
+				int slot = Random.Range(0,slots);
+				w[slot] = feather;
 			}
 
 			SpawnWave(w);
@@ -476,9 +476,9 @@ public class Spowner : MonoBehaviour
 				}
 			}
 			if(selected != null){
-				GameObject sou = PoolMaster.SpawnReference("Entities",selected.name, _wave.origin, Quaternion.identity);
-				sou.GetComponent<Entity>().xTarget = posX;
-				sou.GetComponent<Entity>().xTargeted = true;
+				GameObject spawned = PoolMaster.SpawnReference("Entities",selected.name, _wave.origin, Quaternion.identity);
+				spawned.GetComponent<Entity>().xTarget = posX;
+				spawned.GetComponent<Entity>().xTargeted = true;
 			}
 		}
 	}
