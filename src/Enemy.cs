@@ -28,7 +28,7 @@ public class Enemy : Entity
     public override void OnEnable()
     {
         alreadyMagnetized = false;
-        horizontalSpeed = 3f;
+        horizontalSpeed = originalSpeed;
 
         direction = Random.Range(0f, 1f) < 0.5f;
         transform.localScale = new Vector3(direction ? 1 : -1, transform.localScale.y, transform.localScale.z);
