@@ -2,31 +2,31 @@ using UnityEngine;
 
 public class Streak{
 	public Streak(int _length){
-		num = _length;
+		remaining = _length;
 		origNum = _length;
 	}
 
 	public void AddLength(int _length){
-		num+=_length;
+		remaining+=_length;
 		origNum += _length;
 	}
 
 	public void Pick(){
-		if(num == origNum && Variation.soul!=null){
+		if(remaining == origNum && Variation.soul!=null){
 			Variation.soul.SetIndex(0);
 			Variation.soul.SetParam(origNum);
 		}
-		num--;
-		if(num == 0){
+		remaining--;
+		if(remaining == 0){
 			Control.instance.StreakBonus((int)(origNum * Skills.GetComboBonusRate()));
 			Audio.instance.Play(Audio.Clips.Bonus, 1f, Control.instance.player.transform.position.x/Control.limit);
 		}
 	}
 
 	public void Lost(){
-		num = -1;
+		remaining = -1;
 	}
 
-	int num;
+	int remaining;
 	int origNum;
 }
