@@ -130,8 +130,8 @@ public class MiniCombo : Entity {
 			current.gameObject.SetActive(true);
 
 			float x = ((text.Length+prefix.Length-1)*-0.5f*currentSize) + (k+prefix.Length) * currentSize;
-			float z = k%2==0?checkNumber:checkCifra;
-			current.localPosition = new Vector3(x, z,current.localPosition.z);
+			float y = k%2==0?checkNumber:checkCifra;
+			current.localPosition = new Vector3(x, y,current.localPosition.z);
 
 			current.GetComponent<SpriteRenderer>().sprite = colores[int.Parse(text[k].ToString ())];
 			current.GetComponent<SpriteRenderer>().sortingOrder = sortBase+1+k;
@@ -139,8 +139,8 @@ public class MiniCombo : Entity {
 		//+ prefix
 		Transform pref = transform.Find("p");
 		float xP = ((text.Length+prefix.Length-1)*-0.5f*bonus) + (0f) * bonus;
-		float zP = checkCifra;
-		pref.localPosition = new Vector3(xP, zP,pref.localPosition.z);
+		float yP = checkCifra;
+		pref.localPosition = new Vector3(xP, yP,pref.localPosition.z);
 		pref.GetComponent<SpriteRenderer>().sprite = colores[prefix=="+"?10:11];
 		pref.GetComponent<SpriteRenderer>().sortingOrder = sortBase;
 
