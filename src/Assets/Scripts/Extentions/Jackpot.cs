@@ -145,25 +145,25 @@ public class Jackpot : MonoBehaviour
 		if (this.dragging)
 		{
 			Vector3 mouse = GetMouse();
-			Vector2 vector = new Vector2(mouse.x, mouse.y);
+			Vector2 pointer = new Vector2(mouse.x, mouse.y);
 
 			// Ángulo respecto a la posición original del dragueo
-			float num = Ang(this.originalPos, vector.y);
+			float dragAngle = Ang(this.originalPos, pointer.y);
 
             // Variación respecto a la posición anterior
-            float num2 = Ang(this.prevPos, vector.y);
+            float step = Ang(this.prevPos, pointer.y);
 
-            if (num2 > 180f)
+            if (step > 180f)
             {
                 // Pasa al negativo
-                num2 -= 360f;
+                step -= 360f;
             }
 
-            Stack(num2);
-            this.prevPos = vector.y;
+            Stack(step);
+            this.prevPos = pointer.y;
 
             // Se aplica la rotación
-            this.wheel.rotation = Quaternion.Lerp(this.wheel.rotation, Quaternion.Euler(0f, 90f, this.offset + num), 10 * Time.deltaTime);
+            this.wheel.rotation = Quaternion.Lerp(this.wheel.rotation, Quaternion.Euler(0f, 90f, this.offset + dragAngle), 10 * Time.deltaTime);
         }
         else
         {
@@ -172,9 +172,8 @@ public class Jackpot : MonoBehaviour
                 this.force = 0f;
                 if (this.spinning)
                 {
-                    int num3 = this.target;
                     this.spinning = false;
-                    this.menu.Finish(num3);
+                    this.menu.Finish(this.target);
                     // Finalización
                 }
             }
@@ -250,44 +249,44 @@ public class Jackpot : MonoBehaviour
 	// Premio más cercano en la dirección del giro
 	private int GetNearestPrice()
 	{
-		int num = this.CalcPrice(0f);
+		int nearest = this.CalcPrice(0f);
 		if (this.force > 0f)
 		{
-			if (this.poses[num] - this.wheel.rotation.eulerAngles.z < 0f)
+			if (this.poses[nearest] - this.wheel.rotation.eulerAngles.z < 0f)
 			{
-				num = (num + 1) % this.poses.Length;
+				nearest = (nearest + 1) % this.poses.Length;
 			}
 		}
-		else if (this.poses[num] - this.wheel.rotation.eulerAngles.z > 0f)
+		else if (this.poses[nearest] - this.wheel.rotation.eulerAngles.z > 0f)
 		{
-			if (num == 0)
+			if (nearest == 0)
 			{
-				num = this.poses.Length - 1;
+				nearest = this.poses.Length - 1;
 			}
 			else
 			{
-				num--;
+				nearest--;
 			}
 		}
-		return num;
+		return nearest;
 	}
 
 	private void Sound()
 	{
 		// 360 * n son irrelevantes, los quitamos. Esto solo es para la Z
-		float num = this.wheel.rotation.eulerAngles.z % 360f;
+		float angle = this.wheel.rotation.eulerAngles.z % 360f;
 
 		// Si la variación entre última posición y actual supera 300 ha pasado de 360 a 0 o al revés, y no suena
-		if (this.soundCD <= 0f && Mathf.Abs(this.lastPos - num) < 300f)
+		if (this.soundCD <= 0f && Mathf.Abs(this.lastPos - angle) < 300f)
 		{
 			// Suena al pasar por cada premio
-			foreach (float num2 in this.poses)
+			foreach (float pose in this.poses)
 			{
-				if (num2 > num && num2 < this.lastPos)
+				if (pose > angle && pose < this.lastPos)
 				{
 					this.soundCD = Audio.instance.PlayQuick(Audio.Clips.Jackpot);
 				}
-				if (num2 < num && num2 > this.lastPos)
+				if (pose < angle && pose > this.lastPos)
 				{
 					this.soundCD = Audio.instance.PlayQuick(Audio.Clips.Jackpot);
 				}
@@ -297,15 +296,12 @@ public class Jackpot : MonoBehaviour
 		{
 			this.soundCD -= Time.deltaTime;
 		}
-		this.lastPos = num;
+		this.lastPos = angle;
 	}
 
 	// Apertura y cierre de mandíbulas
     private void PlaceJaws()
     {
-        float num = posOpenUp;
-        float num2 = posOpenDown;
-
         // Con premio elegido, se cierran
         if (this.target != -1)
         {
@@ -327,32 +323,32 @@ public class Jackpot : MonoBehaviour
             this.close = false;
         }
 
-        Vector3 vector = new Vector3(this.jawsDown.localPosition.x, (this.close) ? posOpenDown : posClosedDown, this.jawsDown.localPosition.z);
-        Vector3 vector2 = new Vector3(this.jawsDown.localPosition.x, (!this.close) ? posOpenDown : posClosedDown, this.jawsDown.localPosition.z);
-        Vector3 vector3 = new Vector3(this.jawsUp.localPosition.x, (this.close) ? posOpenUp : posClosedUp, this.jawsUp.localPosition.z);
-        Vector3 vector4 = new Vector3(this.jawsUp.localPosition.x, (!this.close) ? posOpenUp : posClosedUp, this.jawsUp.localPosition.z);
+        Vector3 downFrom = new Vector3(this.jawsDown.localPosition.x, (this.close) ? posOpenDown : posClosedDown, this.jawsDown.localPosition.z);
+        Vector3 downTo = new Vector3(this.jawsDown.localPosition.x, (!this.close) ? posOpenDown : posClosedDown, this.jawsDown.localPosition.z);
+        Vector3 upFrom = new Vector3(this.jawsUp.localPosition.x, (this.close) ? posOpenUp : posClosedUp, this.jawsUp.localPosition.z);
+        Vector3 upTo = new Vector3(this.jawsUp.localPosition.x, (!this.close) ? posOpenUp : posClosedUp, this.jawsUp.localPosition.z);
 
         // Distinciones de animación: Cerrado -> Abierto o Abierto -> Cerrado
         this.anim += Time.deltaTime;
-        this.jawsUp.localPosition = Vector3.Lerp(vector3, vector4, Mathf.SmoothStep(0f, 1f, this.anim / 1.6f));
-        this.jawsDown.localPosition = Vector3.Lerp(vector, vector2, Mathf.SmoothStep(0f, 1f, this.anim / 1.6f));
+        this.jawsUp.localPosition = Vector3.Lerp(upFrom, upTo, Mathf.SmoothStep(0f, 1f, this.anim / animMax));
+        this.jawsDown.localPosition = Vector3.Lerp(downFrom, downTo, Mathf.SmoothStep(0f, 1f, this.anim / animMax));
         
         // Número de premios
-        int num3 = 7;
-        Vector3 b = new Vector3(0f, 0f, this.wheel.transform.position.z * -1f);
+        int prizeCount = 7;
+        Vector3 facing = new Vector3(0f, 0f, this.wheel.transform.position.z * -1f);
 
         // Ángulo de visibilidad según la apertura de las mandíbulas
-        float num4 = Mathf.Lerp(70f, Jackpot.minAngle, Mathf.InverseLerp(posOpenUp, posClosedUp, this.jawsUp.localPosition.y));
+        float visibleAngle = Mathf.Lerp(70f, Jackpot.minAngle, Mathf.InverseLerp(posOpenUp, posClosedUp, this.jawsUp.localPosition.y));
 
-        for (int i = 0; i < num3; i++)
+        for (int i = 0; i < prizeCount; i++)
         {
-            GameObject gameObject = this.wheel.transform.Find("Canvas/price" + (i + 1).ToString() + "_image").gameObject;
-            GameObject gameObject2 = this.wheel.transform.Find("Canvas/back" + (i + 1).ToString()).gameObject;
-            GameObject gameObject3 = this.wheel.transform.Find("Canvas/sep" + i.ToString()).gameObject;
+            GameObject price = this.wheel.transform.Find("Canvas/price" + (i + 1).ToString() + "_image").gameObject;
+            GameObject back = this.wheel.transform.Find("Canvas/back" + (i + 1).ToString()).gameObject;
+            GameObject sep = this.wheel.transform.Find("Canvas/sep" + i.ToString()).gameObject;
             // Si el ángulo respecto al centro de la rueda supera el de visibilidad, dejan de verse
-            gameObject.GetComponent<Image>().enabled = (Vector3.Angle(gameObject.transform.position - this.wheel.position, b) < num4);
-            gameObject2.GetComponent<Image>().enabled = (Vector3.Angle(gameObject2.transform.position - this.wheel.position, b) < num4);
-            gameObject3.GetComponent<Image>().enabled = (Vector3.Angle(gameObject3.transform.position - this.wheel.position, b) < num4);
+            price.GetComponent<Image>().enabled = (Vector3.Angle(price.transform.position - this.wheel.position, facing) < visibleAngle);
+            back.GetComponent<Image>().enabled = (Vector3.Angle(back.transform.position - this.wheel.position, facing) < visibleAngle);
+            sep.GetComponent<Image>().enabled = (Vector3.Angle(sep.transform.position - this.wheel.position, facing) < visibleAngle);
         }
     }
     #endregion
@@ -360,17 +356,17 @@ public class Jackpot : MonoBehaviour
     // Índice del premio más cercano al ángulo actual de la rueda
 	private int CalcPrice(float _offset = 0f)
 	{
-		float num = this.wheel.eulerAngles.z + _offset;
-		num %= 360f;
-		int result = 0;
+		float angle = this.wheel.eulerAngles.z + _offset;
+		angle %= 360f;
+		int nearest = 0;
 		for (int i = 1; i < this.poses.Length; i++)
 		{
-			if (Mathf.Abs(num - this.poses[i]) < Mathf.Abs(num - this.poses[result]))
+			if (Mathf.Abs(angle - this.poses[i]) < Mathf.Abs(angle - this.poses[nearest]))
 			{
-				result = i;
+				nearest = i;
 			}
 		}
-		return result;
+		return nearest;
 	}
 
 	// Posición del ratón relativa a la rueda
@@ -380,8 +376,8 @@ public class Jackpot : MonoBehaviour
 		Plane plane = new Plane(Vector3.forward, Vector3.zero);
 		float distance = 0f;
 		plane.Raycast(ray, out distance);
-		Vector3 vector = ray.GetPoint(distance) - this.wheel.position;
-		return new Vector2(vector.x, vector.y);
+		Vector3 relative = ray.GetPoint(distance) - this.wheel.position;
+		return new Vector2(relative.x, relative.y);
 	}
 
     // Calcula la variación de ángulo entre iteraciones respecto a manos
@@ -389,14 +385,14 @@ public class Jackpot : MonoBehaviour
 	{
 		Vector2 from = new Vector2(-1f * this.wheel.position.z, _a);
 		Vector2 to = new Vector2(-1f * this.wheel.position.z, _b);
-		float num = Vector2.Angle(from, to);
+		float angle = Vector2.Angle(from, to);
 
         // El signo del producto cruzado da el sentido
-        Vector3 cross = Vector3.Cross((Vector3)from, (Vector3)to);
+        Vector3 cross = Vector3.Cross(from, to);
 		if (cross.z > 0f)
 		{
-			num = 360f - num;
+			angle = 360f - angle;
 		}
-		return num;
+		return angle;
 	}
 }
