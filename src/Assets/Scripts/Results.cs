@@ -32,8 +32,8 @@ public class Results : Section
 	
 	Vector2 prepos;
 	bool onDrag;
-	Mission[] complet;
-	Mission[] newMis;
+	Mission[] sessionMissions;
+	Mission[] newMissions;
 	List<MissionLabel> completedMissions;
 	public bool rewardGiven = true;
 
@@ -254,7 +254,7 @@ public class Results : Section
 
 	private bool SetupMissions()
 	{
-		int cmp = 0;
+		int completedCount = 0;
 		bool anyMission = false;
 
 		for (int i = current.Count - 1; i >= 0; i--)
@@ -262,7 +262,7 @@ public class Results : Section
 			Destroy(current[i]);
 		}
 
-		complet = MissionManagement.sessionMissions;
+		sessionMissions = MissionManagement.sessionMissions;
 
 		for (int i = 0; i < MissionManagement.sessionMissions.Length; i++)
 		{
@@ -286,19 +286,19 @@ public class Results : Section
 				
 				if (MissionManagement.sessionMissions[i].completed)
 				{
-					cmp++;
+					completedCount++;
 				}
 			}
 
-			m.GetComponent<MissionLabel>().DoAnimation(0.25f * (cmp-1) + 2);
+			m.GetComponent<MissionLabel>().DoAnimation(0.25f * (completedCount-1) + 2);
 		}
 
-		preMissions = Mathf.Clamp(MissionManagement.GetComplete().Length - cmp, 0, int.MaxValue);
+		preMissions = Mathf.Clamp(MissionManagement.GetComplete().Length - completedCount, 0, int.MaxValue);
 		postMissions = MissionManagement.GetComplete().Length;
 		prevLevel = MissionManagement.GetLevel(preMissions);
 		postLevel = MissionManagement.GetLevel(postMissions);
 
-		if (cmp > 0)
+		if (completedCount > 0)
 		{
 			Invoke("DoLevelAnimation", 5.0499997f);
 			if (postLevel != prevLevel)
@@ -307,38 +307,38 @@ public class Results : Section
 			}
 		}
 
-		newMis = MissionManagement.GetCurrent();
-		int jd = 0;
+		newMissions = MissionManagement.GetCurrent();
+		int candidate = 0;
 
-		for (int i = 0; i < newMis.Length; i++)
+		for (int i = 0; i < newMissions.Length; i++)
 		{
-			while (i < newMis.Length && !MissionManagement.sessionMissions[i].completed)
+			while (i < newMissions.Length && !MissionManagement.sessionMissions[i].completed)
 			{
 				i++;
 			}
 
-			int j = -1;
-			bool flag = false;
+			int newIndex = -1;
+			bool found = false;
 
-			while (!flag && jd < newMis.Length)
+			while (!found && candidate < newMissions.Length)
 			{
-				bool fl = false;
+				bool inSession = false;
 
 				for (int k = 0; k < MissionManagement.sessionMissions.Length; k++)
 				{
-					fl = fl || MissionManagement.sessionMissions[k] == newMis[jd];
+					inSession = inSession || MissionManagement.sessionMissions[k] == newMissions[candidate];
 				}
 				
-				if (!fl)
+				if (!inSession)
 				{
-					flag = true;
-					j = jd;
+					found = true;
+					newIndex = candidate;
 				}
 
-				jd++;
+				candidate++;
 			}
 
-			if (flag)
+			if (found)
 			{
 				GameObject m = Instantiate(stubs[i]);
 				m.transform.SetParent(transform.Find("c/c/missions").transform);
@@ -354,7 +354,7 @@ public class Results : Section
 
 				current.Add(m);
 
-				m.GetComponent<MissionLabel>().Poblate(newMis[j]);
+				m.GetComponent<MissionLabel>().Poblate(newMissions[newIndex]);
 
 				if (completedMissions == null)
 					completedMissions = new List<MissionLabel>();
