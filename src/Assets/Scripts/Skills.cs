@@ -45,15 +45,15 @@ public static class Skills {
 		public bool maxed;
 	}
 
-	public static bool Blocked(Skill _skill) {
-		bool blocked = false;
+	public static bool Unlocked(Skill _skill) {
+		bool unlocked = false;
 		int charIndex = SkillCharacter( _skill );
 		if( charIndex != -1 ) {
-			blocked = Stats.CharacterUnlocked( charIndex );
+			unlocked = Stats.CharacterUnlocked( charIndex );
 		} else {
-			blocked = true;
+			unlocked = true;
 		}
-		return blocked;
+		return unlocked;
 	}
 
 	public static int SkillCharacter(Skill _skill) {
@@ -337,8 +337,7 @@ public static class Skills {
 	#region VISUAL INFO
 
 	private static string GetTitle(Level _info) {
-		string title = Localization.GetText( _info.title, add: false );
-		return title;
+		return Localization.GetText( _info.title, add: false );
 	}
 
 	private static string GetDescription(Level _info) {
@@ -377,7 +376,7 @@ public static class Skills {
 		visualInfo.lvl = lev.level;
 		visualInfo.available = !maxed;
 		visualInfo.feathers = lev.currencyFeather;
-		visualInfo.unlocked = Skills.Blocked( _skill );
+		visualInfo.unlocked = Skills.Unlocked( _skill );
 		visualInfo.cost = lev.cost;
 		visualInfo.maxed = maxed;
 
