@@ -65,7 +65,7 @@ public class DebugMenu : MonoBehaviour {
 			float offset = 0.0f;
 			float size = Screen.width / sections;
 			
-			float xpos = 3 * Screen.width / 5;
+			float xpos = 3 * Screen.width / sections;
 			GUI.Label(new Rect(xpos,Screen.height*pos,Screen.width / sections, Screen.height*0.025f), "General");
 			pos += 0.025f;
 
@@ -81,7 +81,7 @@ public class DebugMenu : MonoBehaviour {
 			float offset = 0.0f;
 			float size = Screen.width / sections;
 			
-			float xpos = 4 * Screen.width / 5;
+			float xpos = 4 * Screen.width / sections;
 			GUI.Label(new Rect(xpos,Screen.height*pos,Screen.width / sections, Screen.height*0.025f), "SOCIAL");
 			pos += 0.025f;
 			
@@ -99,7 +99,7 @@ public class DebugMenu : MonoBehaviour {
 			float offset = 0.0f;
 			float size = Screen.width / sections;
 			
-			float xpos = 0 * Screen.width / 5;
+			float xpos = 0 * Screen.width / sections;
 			GUI.Label(new Rect(xpos,Screen.height*pos,Screen.width / sections, Screen.height*0.025f), "RESOURCES");
 			pos += 0.025f;
 			
@@ -138,7 +138,7 @@ public class DebugMenu : MonoBehaviour {
 			float offset = 0.0f;
 			float size = Screen.width / sections;
 
-			float xpos = 1 * Screen.width / 5;
+			float xpos = 1 * Screen.width / sections;
 			GUI.Label(new Rect(xpos,Screen.height*pos,Screen.width / sections, Screen.height*0.025f), "CLEAN");
 			pos += 0.025f;
 			
@@ -165,7 +165,7 @@ public class DebugMenu : MonoBehaviour {
 			offset += 0.2f;
 			if (GUI.Button (new Rect (xpos, pos * Screen.height + offset * Screen.width, size, size), "Erase Pets\n"+ PetStats.GetAvailablePets().Length.ToString())){
 
-				for(int c = 0; c < 8; c++){
+				for(int c = 0; c < PetStats.petNum; c++){
 					SPlayerPrefs.SetInt("pet" + c.ToString(), 0);
 				}
 				PetStats.Initialize();
@@ -176,7 +176,7 @@ public class DebugMenu : MonoBehaviour {
 			}
 			offset += 0.2f;
 			if (GUI.Button (new Rect (xpos, pos * Screen.height + offset * Screen.width, size, size), "0 Pet Times")){
-				for(int c = 0; c < 8; c++){
+				for(int c = 0; c < PetStats.petNum; c++){
 					SPlayerPrefs.SetInt("petT" + c.ToString(), 0);
 				}
 				
@@ -218,7 +218,7 @@ public class DebugMenu : MonoBehaviour {
 			float offset = 0.0f;
 			float size = Screen.width / sections;
 			
-			float xpos = 2 * Screen.width / 5;
+			float xpos = 2 * Screen.width / sections;
 			GUI.Label(new Rect(xpos,Screen.height*pos,Screen.width / sections, Screen.height*0.025f), "TWEAK");
 			pos += 0.025f;
 			
@@ -255,7 +255,7 @@ public class DebugMenu : MonoBehaviour {
 			float offset = 0.0f;
 			float size = Screen.width / sections;
 			
-			float xpos = 3 * Screen.width / 5;
+			float xpos = 3 * Screen.width / sections;
 			GUI.Label(new Rect(xpos,Screen.height*pos,Screen.width / sections, Screen.height*0.025f), "UBERCHEATS");
 			pos += 0.025f;
 			
