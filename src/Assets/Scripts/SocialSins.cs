@@ -226,9 +226,9 @@ public class SocialSins : MonoBehaviour {
 		tex.Apply();
 
 		instance.fotofade = fotofadeMax;
-		byte[] aux = tex.EncodeToPNG( );
+		byte[] png = tex.EncodeToPNG( );
 
-		string bytesString = System.Convert.ToBase64String(aux);
+		string bytesString = System.Convert.ToBase64String(png);
 
         StoreGeneral.instance.home.SetInterfaceVisible(true);
 
