@@ -370,16 +370,16 @@ public class Tutorial : Section {
 
 	void SideArrow(int _target, int _safe) {
 		if (_target == Control.instance.currentTarget || _safe == Control.instance.currentTarget) return;
-		string n = "mes/aLeft";
+		string arrow = "mes/aLeft";
 		if (_target == 0 && Control.instance.currentTarget == 2) {
-			n = "mes/aRight";
+			arrow = "mes/aRight";
 		} else if (_target == 2 && Control.instance.currentTarget == 0) {
-			n = "mes/aLeft";
+			arrow = "mes/aLeft";
 		} else {
-			n = _target > Control.instance.currentTarget ? "mes/aRight" : "mes/aLeft";
+			arrow = _target > Control.instance.currentTarget ? "mes/aRight" : "mes/aLeft";
 		}
 
-		transform.Find(n).gameObject.SetActive(false);
-		transform.Find(n).gameObject.SetActive(true);
+		transform.Find(arrow).gameObject.SetActive(false);
+		transform.Find(arrow).gameObject.SetActive(true);
 	}
 }
