@@ -90,83 +90,83 @@ public class Mission
 
 	public void ProcessSafe(Session _session)
 	{
-		int num = 0;
+		int amount = 0;
 		switch (this.type)
 		{
 		case MissionManagement.Values.Characters:
-			num = Stats.UnlockedCharacterCount();
+			amount = Stats.UnlockedCharacterCount();
 			break;
 		case MissionManagement.Values.DailyLogin:
-			num = DailyRewardStats.streak + 1;
+			amount = DailyRewardStats.streak + 1;
 			break;
 		case MissionManagement.Values.Destroys:
-			num = _session.totalBricks;
+			amount = _session.totalBricks;
 			break;
 		case MissionManagement.Values.Feathers:
-			num = Control.instance.totalFeathers;
+			amount = Control.instance.totalFeathers;
 			break;
 		case MissionManagement.Values.FinalDash:
-			num = ((!BoostsStats.equip.Contains(BoostsStats.Boost.FinalDash)) ? 0 : 1);
+			amount = ((!BoostsStats.equip.Contains(BoostsStats.Boost.FinalDash)) ? 0 : 1);
 			break;
 		case MissionManagement.Values.GreenFire:
-			num = _session.greenFiresSurvived;
+			amount = _session.greenFiresSurvived;
 			break;
 		case MissionManagement.Values.Kills:
-			num = _session.totalEnemies;
+			amount = _session.totalEnemies;
 			break;
 		case MissionManagement.Values.LifetimeMetros:
-			num = Stats.totalmetros;
+			amount = Stats.totalmetros;
 			break;
 		case MissionManagement.Values.LifetimeSouls:
-			num = Stats.totalsouls;
+			amount = Stats.totalsouls;
 			break;
 		case MissionManagement.Values.LifetimeFeathers:
-			num = Stats.totalfeathers + MissionManagement.extraRunes;
+			amount = Stats.totalfeathers + MissionManagement.extraRunes;
 			break;
 		case MissionManagement.Values.TwitterFacebook:
-			num = ((!Stats.doneTwitter) ? 0 : 1) + ((!Stats.doneFacebook) ? 0 : 1);
+			amount = ((!Stats.doneTwitter) ? 0 : 1) + ((!Stats.doneFacebook) ? 0 : 1);
 			break;
 		case MissionManagement.Values.Luci:
-			num = _session.survivedLucis;
+			amount = _session.survivedLucis;
 			break;
 		case MissionManagement.Values.Metros:
-			num = Mathf.FloorToInt(LevelSystem.instance.metros);
+			amount = Mathf.FloorToInt(LevelSystem.instance.metros);
 			break;
 		case MissionManagement.Values.OpenPortal:
-			num = _session.totalPortals;
+			amount = _session.totalPortals;
 			break;
 		case MissionManagement.Values.PacificFly:
-			num = _session.recordPacificMetrosCheck;
+			amount = _session.recordPacificMetrosCheck;
 			break;
 		case MissionManagement.Values.Pets:
-			num = PetStats.GetAvailablePets().Length;
+			amount = PetStats.GetAvailablePets().Length;
 			break;
 		case MissionManagement.Values.Pinatas:
-			num = ((!_session.gotPinata) ? 0 : 1) + MissionManagement.extraPinatas;
+			amount = ((!_session.gotPinata) ? 0 : 1) + MissionManagement.extraPinatas;
 			break;
 		case MissionManagement.Values.Points:
-			num = Control.instance.points;
+			amount = Control.instance.points;
 			break;
 		case MissionManagement.Values.Powerups:
-			num = _session.totalPowerups;
+			amount = _session.totalPowerups;
 			break;
 		case MissionManagement.Values.PowerupSlots:
-			num = 1 + ((!BoostsStats.slotExtra) ? 0 : 1) + ((!BoostsStats.slotExtra2) ? 0 : 1);
+			amount = 1 + ((!BoostsStats.slotExtra) ? 0 : 1) + ((!BoostsStats.slotExtra2) ? 0 : 1);
 			break;
 		case MissionManagement.Values.Savemes:
-			num = Control.instance.restarts;
+			amount = Control.instance.restarts;
 			break;
 		case MissionManagement.Values.Souls:
-			num = Control.instance.total;
+			amount = Control.instance.total;
 			break;
 		case MissionManagement.Values.StartDash:
-			num = ((!BoostsStats.equip.Contains(BoostsStats.Boost.StartDash)) ? 0 : 1);
+			amount = ((!BoostsStats.equip.Contains(BoostsStats.Boost.StartDash)) ? 0 : 1);
 			break;
 		case MissionManagement.Values.Stumbles:
-			num = _session.totalStumbles;
+			amount = _session.totalStumbles;
 			break;
 		case MissionManagement.Values.NoStumble:
-			num = _session.recordNoStumbleCheck;
+			amount = _session.recordNoStumbleCheck;
 			break;
 		}
 		switch (this.specific)
@@ -174,66 +174,66 @@ public class Mission
 		case MissionManagement.Specific.Gargoyle:
 			if (this.type == MissionManagement.Values.Kills)
 			{
-				num = _session.enemiesKilled[3];
+				amount = _session.enemiesKilled[3];
 			}
 			break;
 		case MissionManagement.Specific.Demon:
 			if (this.type == MissionManagement.Values.Kills)
 			{
-				num = _session.enemiesKilled[0];
+				amount = _session.enemiesKilled[0];
 			}
 			break;
 		case MissionManagement.Specific.Succubus:
 			if (this.type == MissionManagement.Values.Kills)
 			{
-				num = _session.enemiesKilled[2];
+				amount = _session.enemiesKilled[2];
 			}
 			break;
 		case MissionManagement.Specific.Elemental:
 			if (this.type == MissionManagement.Values.Kills)
 			{
-				num = _session.enemiesKilled[1];
+				amount = _session.enemiesKilled[1];
 			}
 			break;
 		case MissionManagement.Specific.EnvyorPride:
 			if (Home.character != Home.Character.Envy && Home.character != Home.Character.Pride)
 			{
-				num = 0;
+				amount = 0;
 			}
 			break;
 		case MissionManagement.Specific.GreedorGluttony:
 			if (Home.character != Home.Character.Greed && Home.character != Home.Character.Gluttony)
 			{
-				num = 0;
+				amount = 0;
 			}
 			break;
 		case MissionManagement.Specific.SlothorLust:
 			if (Home.character != Home.Character.Sloth && Home.character != Home.Character.Lust)
 			{
-				num = 0;
+				amount = 0;
 			}
 			break;
 		case MissionManagement.Specific.NoSavemes:
-			num = ((this.type != MissionManagement.Values.Metros) ? Control.instance.noSavemePoints : Mathf.FloorToInt(Control.instance.noSavemeRecord));
+			amount = ((this.type != MissionManagement.Values.Metros) ? Control.instance.noSavemePoints : Mathf.FloorToInt(Control.instance.noSavemeRecord));
 			break;
 		case MissionManagement.Specific.NoShield:
 			if (BoostsStats.equip.Contains(BoostsStats.Boost.Shield))
 			{
-				num = 0;
+				amount = 0;
 			}
 			break;
 		}
 		if (this.type == MissionManagement.Values.LifetimeMetros || this.type == MissionManagement.Values.LifetimeSouls || this.type == MissionManagement.Values.TwitterFacebook || this.type == MissionManagement.Values.LifetimeFeathers || this.type == MissionManagement.Values.DailyLogin)
 		{
-			this.valm = num;
+			this.valm = amount;
 		}
 		else if (this.acum)
 		{
-			this.valm += num;
+			this.valm += amount;
 		}
-		else if (num >= this.maxValue)
+		else if (amount >= this.maxValue)
 		{
-			this.valm = num;
+			this.valm = amount;
 		}
 		else
 		{
@@ -251,124 +251,124 @@ public class Mission
 
 	private string TypeToDescription()
 	{
-		int num = 0;
-		string empty = string.Empty;
+		int textId = 0;
+		string secondary = string.Empty;
 		switch (this.type)
 		{
 		case MissionManagement.Values.Characters:
-			num = 160;
+			textId = 160;
 			break;
 		case MissionManagement.Values.DailyLogin:
-			num = 163;
+			textId = 163;
 			break;
 		case MissionManagement.Values.Destroys:
-			num = 145;
+			textId = 145;
 			break;
 		case MissionManagement.Values.Feathers:
-			num = 150;
+			textId = 150;
 			break;
 		case MissionManagement.Values.FinalDash:
-			num = 156;
+			textId = 156;
 			break;
 		case MissionManagement.Values.GreenFire:
-			num = ((this.maxValue != 1) ? 158 : 157);
+			textId = ((this.maxValue != 1) ? 158 : 157);
 			break;
 		case MissionManagement.Values.Kills:
-			num = 144;
+			textId = 144;
 			break;
 		case MissionManagement.Values.LifetimeSouls:
-			num = 149;
+			textId = 149;
 			break;
 		case MissionManagement.Values.LifetimeMetros:
-			num = 148;
+			textId = 148;
 			break;
 		case MissionManagement.Values.LifetimeFeathers:
-			num = 143;
+			textId = 143;
 			break;
 		case MissionManagement.Values.Luci:
-			num = 159;
+			textId = 159;
 			break;
 		case MissionManagement.Values.Metros:
-			num = 140;
+			textId = 140;
 			break;
 		case MissionManagement.Values.OpenPortal:
-			num = 161;
+			textId = 161;
 			break;
 		case MissionManagement.Values.PacificFly:
-			num = 152;
+			textId = 152;
 			break;
 		case MissionManagement.Values.Pets:
-			num = 162;
+			textId = 162;
 			break;
 		case MissionManagement.Values.Pinatas:
-			num = 146;
+			textId = 146;
 			break;
 		case MissionManagement.Values.Points:
-			num = 142;
+			textId = 142;
 			break;
 		case MissionManagement.Values.Powerups:
-			num = 151;
+			textId = 151;
 			break;
 		case MissionManagement.Values.PowerupSlots:
-			num = ((this.maxValue <= 2) ? 153 : 154);
+			textId = ((this.maxValue <= 2) ? 153 : 154);
 			break;
 		case MissionManagement.Values.Savemes:
-			num = 147;
+			textId = 147;
 			break;
 		case MissionManagement.Values.Souls:
-			num = 141;
+			textId = 141;
 			break;
 		case MissionManagement.Values.StartDash:
-			num = 155;
+			textId = 155;
 			break;
 		case MissionManagement.Values.Stumbles:
-			num = 212;
+			textId = 212;
 			break;
 		case MissionManagement.Values.NoStumble:
-			num = 213;
+			textId = 213;
 			break;
 		case MissionManagement.Values.TwitterFacebook:
-			num = 169;
+			textId = 169;
 			break;
 		}
-		string text = Localization.GetText(num, this.maxValue > 1);
+		string text = Localization.GetText(textId, this.maxValue > 1);
 		text = text.Replace("{0}", this.maxValue.ToString());
-		empty = this.GetSecondary();
-		string text2 = text + empty;
+		secondary = this.GetSecondary();
+		string description = text + secondary;
 		if (this.type != MissionManagement.Values.LifetimeMetros && this.type != MissionManagement.Values.LifetimeSouls && this.type != MissionManagement.Values.TwitterFacebook && this.type != MissionManagement.Values.LifetimeFeathers && this.type != MissionManagement.Values.DailyLogin && this.type != MissionManagement.Values.PowerupSlots && this.type != MissionManagement.Values.PacificFly && this.type != MissionManagement.Values.NoStumble && this.type != MissionManagement.Values.Characters && this.type != MissionManagement.Values.Pets && this.specific != MissionManagement.Specific.NoSavemes)
 		{
 			if (this.specific != MissionManagement.Specific.NoShield)
 			{
 				if (this.maxValue != 1)
 				{
-					text2 += ((!this.acum) ? (" " + Localization.GetText(116, false)) : string.Empty);
+					description += ((!this.acum) ? (" " + Localization.GetText(116, false)) : string.Empty);
 				}
 			}
 		}
-		return text2;
+		return description;
 	}
 
 	private string GetSecondary()
 	{
-		int num = 0;
+		int textId = 0;
 		if (this.type == MissionManagement.Values.Kills)
 		{
 			switch (this.specific)
 			{
 			case MissionManagement.Specific.None:
-				num = 51;
+				textId = 51;
 				break;
 			case MissionManagement.Specific.Demon:
-				num = 52;
+				textId = 52;
 				break;
 			case MissionManagement.Specific.Elemental:
-				num = 53;
+				textId = 53;
 				break;
 			case MissionManagement.Specific.Succubus:
-				num = 54;
+				textId = 54;
 				break;
 			case MissionManagement.Specific.Gargoyle:
-				num = 55;
+				textId = 55;
 				break;
 			}
 		}
@@ -377,31 +377,31 @@ public class Mission
 			switch (this.specific)
 			{
 			case MissionManagement.Specific.None:
-				num = 0;
+				textId = 0;
 				break;
 			case MissionManagement.Specific.GreedorGluttony:
-				num = 164;
+				textId = 164;
 				break;
 			case MissionManagement.Specific.EnvyorPride:
-				num = 165;
+				textId = 165;
 				break;
 			case MissionManagement.Specific.SlothorLust:
-				num = 166;
+				textId = 166;
 				break;
 			case MissionManagement.Specific.NoShield:
-				num = 167;
+				textId = 167;
 				break;
 			case MissionManagement.Specific.NoSavemes:
-				num = 168;
+				textId = 168;
 				break;
 			}
 		}
-		string empty = string.Empty;
-		if (num > 0)
+		string secondary = string.Empty;
+		if (textId > 0)
 		{
-			empty = " " + Localization.GetText(num, this.maxValue > 1);
+			secondary = " " + Localization.GetText(textId, this.maxValue > 1);
 		}
-		return empty;
+		return secondary;
 	}
 
 	private const int titleOffset = 170;
