@@ -23,14 +23,12 @@ public class Mission
 
 	public float GetProgress()
 	{
-		float result = (float)this.valm / (float)this.maxValue;
-		return result;
+		return (float)this.valm / (float)this.maxValue;
 	}
 
 	public float GetLastProgress()
 	{
-		float result = (float)this.lastValue / (float)this.maxValue;
-		return result;
+		return (float)this.lastValue / (float)this.maxValue;
 	}
 
 	public string GetTitle()
@@ -418,5 +416,5 @@ public class Mission
 
 	private int id = -1;
 
-	private int maxValue = 2147483647;
+	private int maxValue = int.MaxValue;
 }
