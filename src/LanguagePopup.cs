@@ -18,7 +18,7 @@ public class LanguagePopup : Section
         transform.Find("description").GetComponent<LocalizedText>().Refresh();
         transform.Find("continue_button/text").GetComponent<LocalizedText>().Refresh();
 
-        for(int i=0;i<8;i++)
+        for(int i=0;i<Options.maxLanguages;i++)
         {
             transform.Find("l" + i.ToString() + "/title").GetComponent<Text>().color = i == Options.language ? onColor : offColor;
             transform.Find("l" + i.ToString() + "/check").GetComponent<Image>().enabled = i == Options.language;

@@ -21,7 +21,7 @@ public class OptionsSection : Section {
 		transform.Find ("softmode/title").GetComponent<Text>().color = Options.smooth ? onColor : offColor;
 		transform.Find ("softmode/check").GetComponent<Image>().enabled = Options.smooth;
 		
-		for (int i = 0 ; i < 8 ; i++){
+		for (int i = 0 ; i < Options.maxLanguages ; i++){
 			transform.Find ("l" + i.ToString()+"/title").GetComponent<Text>().color = i== Options.language ? onColor : offColor;
 			transform.Find ("l" + i.ToString()+"/check").GetComponent<Image>().enabled = i== Options.language;
 		}
