@@ -242,7 +242,7 @@ public class Home : Section
                 b = i;
             }
         }
-        for (int i = 0; i < 12; i++)
+        for (int i = 0; i < Skills.skillNum; i++)
         {
             if (Skills.SkillCharacter((Skills.Skill)i) == (int)character)
             {

@@ -35,7 +35,7 @@ public class UpgradeSection : Section
     private void UpdateNotif()
     {
         int count = 0;
-        for (int i = 0; i < 12; i++)
+        for (int i = 0; i < Skills.skillNum; i++)
         {
             Skills.VisualInfo skill = Skills.GetInfo((Skills.Skill)i);
             if (skill.available && skill.unlocked)
