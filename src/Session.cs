@@ -65,8 +65,8 @@ public class Session {
 
 			case Events.Stumbled:
 				totalStumbles++;
-				int temp = Mathf.FloorToInt(LevelSystem.instance.metros-lastStumble);
-				if(temp > recordNoStumble){ recordNoStumble = temp; }
+				int noStumbleMetros = Mathf.FloorToInt(LevelSystem.instance.metros-lastStumble);
+				if(noStumbleMetros > recordNoStumble){ recordNoStumble = noStumbleMetros; }
 				lastStumble = LevelSystem.instance.metros;
 			break;
 			case Events.SurvivedLuci:
@@ -84,16 +84,16 @@ public class Session {
 			case Events.KillEnemy:
 				totalEnemies ++;
 				enemiesKilled[_value]++;
-				int temp2 = Mathf.FloorToInt(LevelSystem.instance.metros-lastPacificMetros);
-				if(temp2 > recordPacificMetros){ recordPacificMetros = temp2; }
+				int pacificMetros = Mathf.FloorToInt(LevelSystem.instance.metros-lastPacificMetros);
+				if(pacificMetros > recordPacificMetros){ recordPacificMetros = pacificMetros; }
 				lastPacificMetros = LevelSystem.instance.metros;
 			break;
 			case Events.KillBrick:
 				totalBricks++;
 			break;
 			case Events.UsedSaveme:
-				int temp3 = Mathf.FloorToInt(LevelSystem.instance.metros-lastMetrosSaveme);
-				if(temp3 > recordMetrosSaveme){ recordMetrosSaveme = temp3; }
+				int metrosSaveme = Mathf.FloorToInt(LevelSystem.instance.metros-lastMetrosSaveme);
+				if(metrosSaveme > recordMetrosSaveme){ recordMetrosSaveme = metrosSaveme; }
 				lastMetrosSaveme = LevelSystem.instance.metros;
 			break;
 		}
