@@ -233,30 +233,30 @@ public class Home : Section
         Color color = textColors[(int)character];
         s = s.Replace("{0}", "<color=#" + RGBToHex(color) + ">" + Localization.GetText((int)character + 1) + "</color>");
 
-        int c = -1;
-        int b = -1;
+        int skill = -1;
+        int boost = -1;
         for (int i = 0; i < 4; i++)
         {
             if (BoostsStats.GetCharacter((BoostsStats.Boost)i) == (int)character)
             {
-                b = i;
+                boost = i;
             }
         }
         for (int i = 0; i < Skills.skillNum; i++)
         {
             if (Skills.SkillCharacter((Skills.Skill)i) == (int)character)
             {
-                c = i;
+                skill = i;
             }
         }
 
-        if (b != -1)
+        if (boost != -1)
         {
-            s = s.Replace("{1}", "<color=#" + RGBToHex(color) + ">" + BoostsStats.GetName((BoostsStats.Boost)b) + "</color>");
+            s = s.Replace("{1}", "<color=#" + RGBToHex(color) + ">" + BoostsStats.GetName((BoostsStats.Boost)boost) + "</color>");
         }
         else
         {
-            s = s.Replace("{1}", "<color=#" + RGBToHex(color) + ">" + Skills.GetInfo((Skills.Skill)c).title + "</color>");
+            s = s.Replace("{1}", "<color=#" + RGBToHex(color) + ">" + Skills.GetInfo((Skills.Skill)skill).title + "</color>");
         }
 
         transform.Find("mes/text").GetComponent<Text>().text = s;
