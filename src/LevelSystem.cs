@@ -117,10 +117,10 @@ public class LevelSystem : MonoBehaviour {
 			case 3: text = Mathf.RoundToInt(_value).ToString(); height = _value; break;
 			default: break;
 		}
-		GameObject instance = PoolMaster.SpawnReference("Entities", bar.name, new Vector3(Control.limit, Control.originalY + (height - metros)*6f/metroProportion, 0), Quaternion.identity);
-		instance.transform.Find("Canvas/bar").GetComponent<Image>().color = barColors[mode];
-		instance.transform.Find("Canvas/text").GetComponent<Text>().color = barTextColors[mode];
-		instance.transform.Find("Canvas/text").GetComponent<Text>().text = text;
+		GameObject barObject = PoolMaster.SpawnReference("Entities", bar.name, new Vector3(Control.limit, Control.originalY + (height - metros)*6f/metroProportion, 0), Quaternion.identity);
+		barObject.transform.Find("Canvas/bar").GetComponent<Image>().color = barColors[mode];
+		barObject.transform.Find("Canvas/text").GetComponent<Text>().color = barTextColors[mode];
+		barObject.transform.Find("Canvas/text").GetComponent<Text>().text = text;
 	}
 	
 	
