@@ -75,7 +75,7 @@ public class MissionList : MonoBehaviour {
 			if (i<aMissions.Length){
 				RectTransform nMission;
 				if (transform.Find("cmission"+i.ToString()) == null){
-					GameObject c = (GameObject)Instantiate( label);
+					GameObject c = Instantiate( label);
 					c.name = "cmission"+i.ToString();
 					nMission = c.GetComponent<RectTransform>();
 					nMission.SetParent( transform);
@@ -118,7 +118,7 @@ public class MissionList : MonoBehaviour {
 		for (int i = 0 ; i < cMissions.Length ; i++){
 			RectTransform nMission;
 			if (transform.Find("mission"+i.ToString()) == null){
-				GameObject c = (GameObject)Instantiate( label);
+				GameObject c = Instantiate( label);
 				c.name = "mission"+i.ToString();
 				nMission = c.GetComponent<RectTransform>();
 				nMission.SetParent( transform);
