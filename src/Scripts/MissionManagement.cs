@@ -130,8 +130,7 @@ public static class MissionManagement {
 	public static string GetLevelText(){
 		int r = GetLevel ();
 		r--;
-		string result = r < 0 ? Localization.GetText (71) : r.ToString();
-		return result;
+		return r < 0 ? Localization.GetText (71) : r.ToString();
 	}
 
 	public static int GetLevel(int _missions){
