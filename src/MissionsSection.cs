@@ -22,7 +22,6 @@ public class MissionsSection : Section {
 	public void Refresh(){
 		transform.Find ("bar").GetComponent<RectTransform>().offsetMax = new Vector2 ( Mathf.Lerp ( 0.0f, barSize, MissionManagement.GetLevelProgress() ) , 0.0f);
 
-		int i = MissionManagement.GetLevel();
 		transform.Find ("text_level").GetComponent<Text>().text = Localization.GetText(70,false) +  " "  + MissionManagement.GetLevelText();
 
 		if (MissionList.instance){
