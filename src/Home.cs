@@ -41,8 +41,8 @@ public class Home : Section
             buybutton = transform.Find("buy_button").gameObject;
         }
 
-        floatingRand = new float[7];
-        for (int i = 0; i < 7; i++)
+        floatingRand = new float[Stats.maxCharacters];
+        for (int i = 0; i < Stats.maxCharacters; i++)
         {
             floatingRand[i] = UnityEngine.Random.Range(0f, Mathf.PI / 2f);
         }
@@ -75,7 +75,7 @@ public class Home : Section
 
     public override int Notifications()
     {
-        int n = (Stats.UnlockedCharacterCount() < 7 ? Stats.souls / 10000 : 0);
+        int n = (Stats.UnlockedCharacterCount() < Stats.maxCharacters ? Stats.souls / 10000 : 0);
         n += StoreGeneral.instance.powerups.Notifications() + StoreGeneral.instance.upgrades.Notifications();
         return n;
     }
@@ -159,7 +159,7 @@ public class Home : Section
             dragging = false;
         }
 
-        for (int i = 0; i < 7; i++)
+        for (int i = 0; i < Stats.maxCharacters; i++)
         {
             float dif = Mathf.Cos(Mathf.Abs(wheel.localRotation.eulerAngles.z % 360f - poses[i]) * Mathf.Deg2Rad);
             dif *= -1f;
@@ -174,7 +174,7 @@ public class Home : Section
     }
     private void NextCharacter()
     {
-        character = (Character)(((int)(character + 1)) % 7);
+        character = (Character)(((int)(character + 1)) % Stats.maxCharacters);
 
         if (Stats.CharacterUnlocked((int)character))
         {
@@ -226,12 +226,12 @@ public class Home : Section
 
     private void FillMessage()
     {
-        transform.Find("mes/title").GetComponent<Text>().text = Localization.GetText((int)character + 1);
+        transform.Find("mes/title").GetComponent<Text>().text = Localization.GetText(L.CHARACTER + (int)character);
 
         string s = Localization.GetText(138);
 
         Color color = textColors[(int)character];
-        s = s.Replace("{0}", "<color=#" + RGBToHex(color) + ">" + Localization.GetText((int)character + 1) + "</color>");
+        s = s.Replace("{0}", "<color=#" + RGBToHex(color) + ">" + Localization.GetText(L.CHARACTER + (int)character) + "</color>");
 
         int skill = -1;
         int boost = -1;
@@ -357,26 +357,25 @@ public class Home : Section
     {
         Ray ray = cam.ScreenPointToRay(Input.mousePosition);
         Plane plane = new Plane(Vector3.forward, Vector3.zero);
-        float nof = 0;
-        plane.Raycast(ray, out nof);
-        Vector3 e = ray.GetPoint(nof) - wheel.position;
+        float distance = 0;
+        plane.Raycast(ray, out distance);
+        Vector3 e = ray.GetPoint(distance) - wheel.position;
         return new Vector2(e.x, e.y);
     }
     private float Ang(float _a, float _b)
     {
         Vector2 actual = new Vector2(-1f * wheel.position.z, _a);
         Vector2 v = new Vector2(-1f * wheel.position.z, _b);
-        float ss = Vector2.Angle(actual, v);
+        float angle = Vector2.Angle(actual, v);
         Vector3 cross = Vector3.Cross(actual, v);
-        if (cross.z > 0) ss = 360 - ss;
-        return ss;
+        if (cross.z > 0) angle = 360 - angle;
+        return angle;
     }
 
     private string GetHex(int _decimal)
     {
         string text = "0123456789ABCDEF";
-        string ret = string.Empty + text[_decimal];
-        return ret;
+        return string.Empty + text[_decimal];
     }
 
     private int HexToInt(char hexChar)
@@ -415,7 +414,6 @@ public class Home : Section
         string G2 = GetHex(Mathf.RoundToInt(g % 16));
         string B1 = GetHex(Mathf.FloorToInt(b / 16));
         string B2 = GetHex(Mathf.RoundToInt(b % 16));
-        string send = R1 + R2 + G1 + G2 + B1 + B2;
-        return send;
+        return R1 + R2 + G1 + G2 + B1 + B2;
     }
 }
