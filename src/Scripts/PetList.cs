@@ -19,7 +19,7 @@ public class PetList : MonoBehaviour
 		if(instance == null)
 		{
 			instance = this;
-			float size = pet.GetComponent<RectTransform>().offsetMin.y * 8 - (margin * 8 - 1);
+			float size = pet.GetComponent<RectTransform>().offsetMin.y * PetStats.petNum - (margin * PetStats.petNum - 1);
 
 			GetComponent<RectTransform>().offsetMin = new Vector2(0, size);
 		}
@@ -35,7 +35,7 @@ public class PetList : MonoBehaviour
 			return;
 		}
 
-		for(int i = 0; i < 8; i++)
+		for(int i = 0; i < PetStats.petNum; i++)
 		{
 			if(transform.Find("pet" + i) == null)
 			{
@@ -45,8 +45,8 @@ public class PetList : MonoBehaviour
 				RectTransform rt = go.GetComponent<RectTransform>();
 				rt.SetParent(transform);
 				rt.localScale = Vector3.one;
-				rt.anchorMax = new Vector2(0.96839f, 1 - i * 1.0f / 8);
-				rt.anchorMin = new Vector2(0.031f, 1 - i * 1.0f / 8);
+				rt.anchorMax = new Vector2(0.96839f, 1 - i * 1.0f / PetStats.petNum);
+				rt.anchorMin = new Vector2(0.031f, 1 - i * 1.0f / PetStats.petNum);
 				rt.offsetMin = new Vector2(0, 0);
 				rt.offsetMax = new Vector2(0, 138);
 				rt.anchoredPosition3D = new Vector3(0, -69, 0);
