@@ -21,22 +21,22 @@ public class LevelRewardPopup : Section
 
         transform.Find("prize").GetComponent<Text>().text = reward.value.ToString();
 
-        Sprite s = star;
+        Sprite icon = star;
         if(reward.type == LevelRewardStats.RewardType.Rune)
         {
-            s = rune;
+            icon = rune;
         }
         else if(reward.type == LevelRewardStats.RewardType.Pinata)
         {
-            s = pinata;
+            icon = pinata;
         }
-        transform.Find("prize/avatar").GetComponent<Image>().sprite = s;
+        transform.Find("prize/avatar").GetComponent<Image>().sprite = icon;
 
-        RectTransform pt = transform.Find("prize").GetComponent<RectTransform>();
+        RectTransform prize = transform.Find("prize").GetComponent<RectTransform>();
 
-        Vector2 fpt = pt.offsetMax;
-        fpt.x = Mathf.Lerp(-72.3f, 14.9f, pt.GetComponent<Text>().text.Length / 5f);
-        pt.offsetMax = fpt;
+        Vector2 offset = prize.offsetMax;
+        offset.x = Mathf.Lerp(-72.3f, 14.9f, prize.GetComponent<Text>().text.Length / 5f);
+        prize.offsetMax = offset;
 
         LevelRewardStats.GiveReward();
     }

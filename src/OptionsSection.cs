@@ -40,8 +40,8 @@ public class OptionsSection : Section {
 		Options.Save();
 	}
 
-	public void SensitivityChange( float _test){
-		Options.sensitivity = _test;
+	public void SensitivityChange( float _sensitivity){
+		Options.sensitivity = _sensitivity;
 	}
 
 	public void Privacy(){
@@ -73,9 +73,9 @@ public class OptionsSection : Section {
 	}
 
 	public void ToggleMode(){		
-		int a  = (int) Control.scheme;
-		a = (a +1) % 4;
-		Control.scheme = (Control.Scheme) a;
+		int scheme  = (int) Control.scheme;
+		scheme = (scheme +1) % 4;
+		Control.scheme = (Control.Scheme) scheme;
 		transform.Find ("mode_button/text").GetComponent<Text>().text = Control.scheme.ToString();
 		PlayerPrefs.SetInt ("scheme",  (int) Control.scheme);
 	}

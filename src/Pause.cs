@@ -59,13 +59,13 @@ public class Pause : Section {
 	}
 
 	public void RefreshMissions(){
-		Mission[] m = new Mission[ MissionManagement.sessionMissions.Length];
+		Mission[] missions = new Mission[ MissionManagement.sessionMissions.Length];
 		int i = 0;
-		for ( i = 0 ; i <m.Length ; i++){
-			m[i] = MissionManagement.sessionMissions[i].MClone();
-			m[i].ProcessSafe( MissionManagement.currentSession );
+		for ( i = 0 ; i <missions.Length ; i++){
+			missions[i] = MissionManagement.sessionMissions[i].MClone();
+			missions[i].ProcessSafe( MissionManagement.currentSession );
 			transform.Find ("missionsC/missions/mission" + i.ToString()).gameObject.SetActive(true);
-			transform.Find ("missionsC/missions/mission" + i.ToString()).GetComponent<MissionLabel>().Poblate( m[i]) ;
+			transform.Find ("missionsC/missions/mission" + i.ToString()).GetComponent<MissionLabel>().Poblate( missions[i]) ;
 		}
 
 		for ( ; i < 3 ; i++){

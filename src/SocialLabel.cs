@@ -38,14 +38,14 @@ public class SocialLabel : MonoBehaviour
 
             if (description == null) description = transform.Find("description").GetComponent<Text>();
 
-            int text = 0;
+            int textId = 0;
             switch(state)
             {
-                case 0: text = 230; break;
-                case 1: text = 224; break;
-                case 2: text = 216; break;
+                case 0: textId = 230; break;
+                case 1: textId = 224; break;
+                case 2: textId = 216; break;
             }
-            description.text = Localization.GetText(text);
+            description.text = Localization.GetText(textId);
             description.gameObject.SetActive(state != 0);
             lastState = state;
         }

@@ -49,10 +49,10 @@ public class VideoLabel : MonoBehaviour
             desc = Localization.GetText(217);
         }
 
-        bool b = (Publi.runeVideos > 0 && Publi.videoDisponible);
+        bool available = (Publi.runeVideos > 0 && Publi.videoDisponible);
 
-        transform.Find("temp").gameObject.SetActive(b);
-        transform.Find("description").GetComponent<RectTransform>().offsetMax = new Vector2(b ? 100f : 220f, transform.Find("description").GetComponent<RectTransform>().offsetMax.y);
+        transform.Find("temp").gameObject.SetActive(available);
+        transform.Find("description").GetComponent<RectTransform>().offsetMax = new Vector2(available ? 100f : 220f, transform.Find("description").GetComponent<RectTransform>().offsetMax.y);
 
         transform.Find("description").GetComponent<Text>().text = desc;
 
