@@ -220,35 +220,35 @@ public static class PetStats
 
 	public static string GetName(int _index)
 	{
-		int num = 0;
+		int textId = 0;
 		switch (_index)
 		{
 		case 0:
-			num = 43;
+			textId = 43;
 			break;
 		case 1:
-			num = 44;
+			textId = 44;
 			break;
 		case 2:
-			num = 45;
+			textId = 45;
 			break;
 		case 3:
-			num = 46;
+			textId = 46;
 			break;
 		case 4:
-			num = 47;
+			textId = 47;
 			break;
 		case 5:
-			num = 48;
+			textId = 48;
 			break;
 		case 6:
-			num = 49;
+			textId = 49;
 			break;
 		case 7:
-			num = 278;
+			textId = 278;
 			break;
 		}
-		return Localization.GetText(num, false);
+		return Localization.GetText(textId, false);
 	}
 
 	public static bool CollectAvailable(int _index)
